@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class PhotonItemManager : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}
