@@ -1,7 +1,6 @@
 using UnityEngine.SceneManagement;
-using Photon;
 using Prototype.NetworkLobby;
-using Global;
+using static Global;
 using UniRx;
 using UnityEngine.UI;
 using UnityEngine;

@@ -1,5 +1,4 @@
-using Global;
-using plyBlox;
+using static Global;
 using plyGame;
 using UnityEngine;
 using UnityEngine.UI;

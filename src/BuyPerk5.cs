@@ -1,6 +1,5 @@
 using DiaQ;
-using Global;
-using plyBlox;
+using static Global;
 using plyGame;
 using UnityEngine;
 using UnityEngine.UI;

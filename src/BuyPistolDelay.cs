@@ -1,4 +1,4 @@
-using Global;
+using static Global;
 using plyGame;
 using UnityEngine;
 using UnityEngine.UI;

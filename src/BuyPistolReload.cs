@@ -4,7 +4,7 @@ using UnityEngine.UI.Extensions;
 using UnityEngine.Purchasing;
 using TMPro;
 using Stores;
-using Global;
+using static Global;
 
 /// <summary>
 /// Shop button that lowers the pistol reload time by 0.1 per purchase, from 2.5 down to 1.5, with a

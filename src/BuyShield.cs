@@ -4,7 +4,7 @@ using UnityEngine.UI.Extensions;
 using UnityEngine.Purchasing;
 using TMPro;
 using Stores;
-using Global;
+using static Global;
 
 /// <summary>
 /// Shop button that raises the player's shield in steps from 0 up to a final value of 40, with a

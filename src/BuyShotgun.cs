@@ -4,7 +4,7 @@ using UnityEngine.UI.Extensions;
 using UnityEngine.Purchasing;
 using TMPro;
 using Stores;
-using Global;
+using static Global;
 
 /// <summary>
 /// One-time shop button that unlocks the shotgun for 750 and then disables itself.

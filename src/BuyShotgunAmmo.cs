@@ -4,7 +4,7 @@ using UnityEngine.UI.Extensions;
 using UnityEngine.Purchasing;
 using TMPro;
 using Stores;
-using Global;
+using static Global;
 
 /// <summary>
 /// Shop button that raises the shotgun's maximum ammo by one per purchase, from 6 to 10.

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 using PathologicalGames;
-using Photon;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using plyGame;
@@ -650,7 +649,7 @@ public class Enemy : MonoBehaviour {
 	{
 		animator.SetTrigger ("Special");
 		_attacking = true;
-		yield return new WaitForSeconds (mExecute);
+		yield return new WaitForSeconds (dExecute);
 		if (PhotonNetwork.isMasterClient) 
 		{
 			PhotonView.Get (gameObject).photonView.RPC ("CreateNetworkMonsterBullet", PhotonTargets.All, bulletPoint.position);

@@ -35,6 +35,7 @@ public class LanguageEngine : MonoBehaviour {
 		} else if(lang=="English"){
 			language = Language.english;
 		}
+		PlayerPrefs.SetString("Language", lang);
 
 		// Only active objects are found; inactive texts update through OnEnable instead.
 		SetLanguage[] obj = FindObjectsOfType(typeof(SetLanguage)) as SetLanguage[];

@@ -28,7 +28,7 @@ public class LookArrow : MonoBehaviour
         }
 
         float y = transform.eulerAngles.y;
-        if (y > 180) { y = 360 - y; }
+        if (y > 180) { y = y - 360; }
 
         angle -= y;
 

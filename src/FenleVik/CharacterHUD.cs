@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Collections;
-using plyGame.GameGlobal;
+using static plyGame.GameGlobal;
 
 namespace FenleVik
 {

@@ -50,9 +50,9 @@ namespace FenleVik
             // turned off again after the loop.
             itemTemplate.SetActive(true);
 
-            // A saved "SelectedCharacter" wins over the spot's selection; GetSelected returns -1
-            // from a spot that has not shown anything yet.
-            var s = PlayerPrefs.GetInt("SelectedCharacter", CharacterSpot.GetSelected());
+            // The index CharacterSpot saved under "characterId" wins over the spot's selection;
+            // GetSelected returns -1 from a spot that has not shown anything yet.
+            var s = PlayerPrefs.GetInt("characterId", CharacterSpot.GetSelected());
 
             for (int i = 0, j = list.Count; i < j; i++)
             {

@@ -11,8 +11,7 @@ namespace FenleVik
 	public class IsMobile  : Bool_Value
 	{
 		public override BlockReturn Run(BlockReturn param){
-			// The result is true on every platform; Application.platform is never checked.
-			value = true;
+			value = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
 			return param;
 		}
 	}

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using plyGame;
-using plyBlox;
 using DG.Tweening;
 
 namespace PhotonBlox

@@ -529,13 +529,12 @@ namespace PhotonBlox
         }
 
         /// <summary>
-        /// Fires the run events with runSpeed under the temporary variable name "jumpCount". Blox
-        /// listening to the run event have to read it under that name. This handler is subscribed
-        /// only when the controller is a MELNEDOR.PlayerThirdPersonController, so the cast here
-        /// does not fail.
+        /// Fires the run events with runSpeed under the temporary variable name "runSpeed". This
+        /// handler is subscribed only when the controller is a MELNEDOR.PlayerThirdPersonController,
+        /// so the cast here does not fail.
         /// </summary>
         private object HandleRun(object sender, object[] args){
-            RunEvents(runEvents, new plyBloxKit.plyEventArg("jumpCount", (controller as MELNEDOR.PlayerThirdPersonController).runSpeed));
+            RunEvents(runEvents, new plyBloxKit.plyEventArg("runSpeed", (controller as MELNEDOR.PlayerThirdPersonController).runSpeed));
             return 1.00f;
         }
 

@@ -178,7 +178,7 @@ namespace PhotonBlox {
             if (actor.objectDestroyer.method != plyGame.ObjectDestroyerHandler.DestroyMethod.None) {
                 if (destroyHandler == null) {
                     destroyHandler = gameObject.AddComponent<PhotonObjectDestroyerHandler>();
-                    destroyHandler.method = actor.objectDestroyer.method;
+                    destroyHandler.method = actor.objectDestroyer.method == plyGame.ObjectDestroyerHandler.DestroyMethod.SinkAndDestroy ? PhotonObjectDestroyerHandler.DestroyMethod.SinkAndDestroy : PhotonObjectDestroyerHandler.DestroyMethod.Destroy;
                     destroyHandler.opt_a = actor.objectDestroyer.opt_a;
                     destroyHandler.opt_b = actor.objectDestroyer.opt_b;
                     destroyHandler.opt_c = actor.objectDestroyer.opt_c;

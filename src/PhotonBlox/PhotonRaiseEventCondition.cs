@@ -1,6 +1,5 @@
 using UnityEngine;
 using plyBloxKit;
-using plyBlox;
 
 namespace PhotonBlox {
 	/// <summary>

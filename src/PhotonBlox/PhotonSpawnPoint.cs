@@ -630,7 +630,7 @@ namespace PhotonBlox
 					{
 						state = State.Ready;
 						if (PhotonNetwork.isMasterClient)
-							photonView.RPC(SET_STATE, PhotonTargets.Others, state, spawningGroup);
+							photonView.RPC(SET_STATE, PhotonTargets.Others, (int)state, spawningGroup);
 					}
 				}
 				#endregion

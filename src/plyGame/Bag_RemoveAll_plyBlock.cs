@@ -59,6 +59,7 @@ namespace plyGame
 			for(int i = 0; i < itList.Count; i++) {
 				int cnt = itList[i].stack;
 				for(int j = 0; j < cnt; j++) {
+					bag.RemoveItemFromBag(itList[i].item, dropOpt, true);
 				}
 			}
 			

@@ -1,0 +1,95 @@
+// The game's scenes, built from code as Unity would load them from the scene files: the objects, paths and
+// components the scripts look up, the inspector values they need and the button listeners. No art.
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		public const string Language = "language";
+		public const string Menu = "menu";
+		public const string Level = "level";
+
+		public static void Register()
+		{
+			SceneManager.AddScene(0, Language, BuildLanguage);
+			// LanguageScene.SetLanguage loads build index 3.
+			SceneManager.AddScene(3, Menu, BuildMenu);
+			SceneManager.AddScene(4, Level, BuildLevel);
+		}
+
+		static void BuildLanguage()
+		{
+			GameObject engine = new GameObject("_ENGINE_");
+			engine.AddComponent<LanguageEngine>();
+			LanguageScene scene = engine.AddComponent<LanguageScene>();
+			GameObject canvas = Canvas("Canvas");
+			Label(canvas, "Title", "Choose a language", "Выберите язык");
+			Button(canvas, "English", () => scene.SetLanguage("English"));
+			Button(canvas, "Russian", () => scene.SetLanguage("Russian"));
+			scene.loading = Child(canvas, "Loading");
+			scene.loadText = Text(scene.loading, "Text");
+			LoadingHelp help = Text(scene.loading, "Tip").gameObject.AddComponent<LoadingHelp>();
+			help.engHelp = new[] { "Buy upgrades in the shop between waves.", "Pick up items to fill your bag." };
+			help.rusHelp = new[] { "Покупайте улучшения в магазине между волнами.", "Подбирайте предметы в сумку." };
+			scene.loading.SetActive(false);
+		}
+
+		// Building blocks.
+		public static GameObject Child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null)
+				go.transform.SetParent(parent.transform, false);
+			return go;
+		}
+
+		public static GameObject Canvas(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.AddComponent<Canvas>();
+			return go;
+		}
+
+		public static Text Text(GameObject parent, string name, string text = "")
+		{
+			Text label = Child(parent, name).AddComponent<Text>();
+			label.text = text;
+			return label;
+		}
+
+		// A text that follows the language (SetLanguage).
+		public static Text Label(GameObject parent, string name, string english, string russian)
+		{
+			Text label = Text(parent, name);
+			SetLanguage set = label.gameObject.AddComponent<SetLanguage>();
+			set.text = label;
+			set.english = english;
+			set.russian = russian;
+			return label;
+		}
+
+		public static Button Button(GameObject parent, string name, UnityAction onClick)
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<Image>();
+			Button button = go.AddComponent<Button>();
+			button.onClick.AddListener(onClick);
+			Text(go, "Text", name);
+			return button;
+		}
+
+		// A mixer level slider, in decibels.
+		public static Slider Slider(GameObject parent, string name, UnityAction<float> onChange)
+		{
+			Slider slider = Child(parent, name).AddComponent<Slider>();
+			slider.minValue = -80;
+			slider.maxValue = 0;
+			slider.onValueChanged.AddListener(onChange);
+			return slider;
+		}
+	}
+}
