@@ -47,6 +47,17 @@ namespace Host
 			return go;
 		}
 
+		// A chain of children along a path ("a/b/c"), reusing those that exist; returns the last.
+		public static GameObject Path(GameObject parent, string path)
+		{
+			foreach (string name in path.Split('/'))
+			{
+				Transform t = parent.transform.Find(name);
+				parent = t != null ? t.gameObject : Child(parent, name);
+			}
+			return parent;
+		}
+
 		public static GameObject Canvas(string name)
 		{
 			GameObject go = new GameObject(name);

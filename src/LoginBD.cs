@@ -193,6 +193,9 @@ public class LoginBD : Photon.MonoBehaviour
             transform.GetComponent<MainMenuCustomization>().selectedSkin = divide[4];
             transform.GetComponent<MainMenuCustomization>().RefreshColorButton();
 
+            AccountProvider a = AccountProvider.Data;
+            a.NickName = Login; a.Password = Password; a.credit = int.Parse(credit); a.Skin = skin; a.NickColor = nickColor; a.BulletColor = bulletColor;
+            a.ads = ads; a.myRefCode = refCode; a.invRefCode = invCode; a.totalTime = int.Parse(totalTime); a.maxTime = int.Parse(maxTime);
             if (invCode != string.Empty)
             {
                 if (int.Parse(totalKill) < 500 || int.Parse(totalTime) < 18000)

@@ -1,5 +1,6 @@
 using UnityEngine;
 
+// A monster's shot (Enemy.distanceBullet): flies forward; the master's own copy hits the first player it meets.
 public class MonsterAmmo : MonoBehaviour
 {
 	public bool isNetwork;

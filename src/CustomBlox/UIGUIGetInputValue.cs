@@ -37,8 +37,6 @@ namespace CustomBlox
             // An empty target reads from the owning blox's own GameObject.
             GameObject go = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();
 
-            // The first InputField found is cached and reused on every later run, even if the
-            // target changes or cacheTarget is false.
             if (ct == null) ct = go.GetComponent<InputField>();
 
             if (ct == null)
@@ -49,6 +47,7 @@ namespace CustomBlox
 
             // InputField.text is the edited text itself, not the placeholder.
             value = ct.text;
+            if (!cacheTarget) ct = null;
 
             return BlockReturn.OK;
         }

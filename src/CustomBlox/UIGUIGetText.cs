@@ -37,8 +37,6 @@ namespace CustomBlox
             // An empty target falls back to the GameObject that owns this blox.
             GameObject go = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();
 
-            // The found component is kept for every later run, whatever cacheTarget says. A target
-            // that yields a different object afterwards still reads the first Text.
             if (ct == null) ct = go.GetComponent<Text>();
 
             if (ct == null)
@@ -49,6 +47,7 @@ namespace CustomBlox
             }
 
             value = ct.text;
+            if (!cacheTarget) ct = null;
 
             return BlockReturn.OK;
         }

@@ -96,6 +96,7 @@ namespace FenleVik
                 // Fires one attack at once, then one every interval; an empty field means 0.5
                 // seconds.
                 AutoAttack();
+                if (tween != null) tween.Kill(false);
                 // SetLoops(-1) repeats forever, so the loop has to kill itself.
                 tween = DOVirtual.DelayedCall(every == null ? 0.5f : every.RunAndGetFloat(), null).SetLoops(-1).OnStepComplete(()=>
                                                                                     {                                            

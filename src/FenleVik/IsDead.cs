@@ -39,9 +39,7 @@ namespace FenleVik
                 return BlockReturn.Error;
             }
 
-			// With caching off, actor is never fetched and stays null, so value is always false in
-			// that case.
-			if (cacheTarget && actor==null)
+			if (actor==null)
 			{
                 actor = obj.GetComponent<plyGame.Actor>();
 			}

@@ -435,9 +435,8 @@ namespace FenleVik
 		
 		public static ScreenData Get (string Id) {
 			
-			// In play mode a lookup table is built once from the list. Names must be unique for
-			// Add, and the id must exist for the indexer. In the editor the list is scanned each
-			// time and null is returned for no match.
+			// In play mode a lookup table is built once from the list; names must be unique for
+			// Add. In the editor the list is scanned each time. Either way an unknown id gives null.
 			if (Application.isPlaying) {
 				if (Instance.screens == null) {
 					Instance.screens = new Dictionary<string, ScreenData> ();
@@ -447,7 +446,9 @@ namespace FenleVik
 					}
 				}
 			
-				return Instance.screens [Id];
+				ScreenData data;
+				Instance.screens.TryGetValue (Id, out data);
+				return data;
 			}
 
 

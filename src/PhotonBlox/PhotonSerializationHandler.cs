@@ -34,6 +34,7 @@ namespace PhotonBlox{
 			photonView = PhotonView.Get(this);
 			if(photonView != null){
 				photonView.synchronization = ViewSynchronization.UnreliableOnChange;
+				if(!photonView.ObservedComponents.Contains(this)) photonView.ObservedComponents.Add(this);
 			}
 			else{
 				Debug.LogError("Could not found PhotonView on " + gameObject, gameObject);

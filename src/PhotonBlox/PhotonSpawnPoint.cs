@@ -526,7 +526,7 @@ namespace PhotonBlox
 			for (int i = 0, l = PhotonNPC.list.Count; i < l; i++)
 			{
 				PhotonNPC npc = PhotonNPC.list[i];
-				if (npc.spawnPoint == null)
+				if (npc.spawnPoint != this)
 					continue;
 
 				npc.actor.Invoke(KILL_FUNC, i * killAllRate);
