@@ -58,8 +58,11 @@ namespace Host
 			return parent;
 		}
 
+		// A scene's UI canvas, with the scene's EventSystem beside it.
 		public static GameObject Canvas(string name)
 		{
+			if (GameObject.Find("EventSystem") == null)
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 			GameObject go = new GameObject(name);
 			go.AddComponent<Canvas>();
 			return go;

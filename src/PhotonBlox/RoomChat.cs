@@ -13,11 +13,6 @@ namespace PhotonBlox
 		private const string SERVER = "|s|";
 		public static List<string> messages = new List<string>();
 
-		static RoomChat()
-		{
-			Engine.Resetting += () => messages.Clear();
-		}
-
 		/// <summary>
 		/// Adds a line to this client's chat only.
 		/// </summary>

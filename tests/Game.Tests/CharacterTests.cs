@@ -324,6 +324,7 @@ namespace Game.Tests
 			Assert.Null(chest.GetComponentInChildren<Item>());
 			chest.GetComponent<PickupItem>().Pickup();
 			plyBlox bx = chest.GetComponent<plyBlox>();
+			RoomChat.messages.Clear();
 			bx.TriggerEvent("Chat");
 			bx.TriggerEvent("Loot");
 			bx.TriggerEvent("Own");
