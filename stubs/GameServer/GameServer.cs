@@ -83,20 +83,25 @@ public class GameServer
 			HttpListenerContext c;
 			try { c = listener.GetContext(); }
 			catch (Exception) { return; }
-			string reply;
+			// A client gone, or the server stopped, mid-answer ends only that answer.
 			try
 			{
-				Dictionary<string, string> f = ParseQuery(c.Request.Url.Query.TrimStart('?'));
-				if (c.Request.HasEntityBody) foreach (var kv in ParseBody(c.Request)) f[kv.Key] = kv.Value;
-				lock (this) reply = Handle(Path.GetFileName(c.Request.Url.AbsolutePath), f);
-				c.Response.StatusCode = reply == null ? 404 : 200;
+				string reply;
+				try
+				{
+					Dictionary<string, string> f = ParseQuery(c.Request.Url.Query.TrimStart('?'));
+					if (c.Request.HasEntityBody) foreach (var kv in ParseBody(c.Request)) f[kv.Key] = kv.Value;
+					lock (this) reply = Handle(Path.GetFileName(c.Request.Url.AbsolutePath), f);
+					c.Response.StatusCode = reply == null ? 404 : 200;
+				}
+				catch (Exception e) { reply = e.Message; c.Response.StatusCode = 500; }
+				Console.WriteLine(c.Request.HttpMethod + " " + c.Request.Url.PathAndQuery + " -> " + reply);
+				byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "Not found");
+				c.Response.ContentType = "text/plain; charset=utf-8";
+				c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				c.Response.Close();
 			}
-			catch (Exception e) { reply = e.Message; c.Response.StatusCode = 500; }
-			Console.WriteLine(c.Request.HttpMethod + " " + c.Request.Url.PathAndQuery + " -> " + reply);
-			byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "Not found");
-			c.Response.ContentType = "text/plain; charset=utf-8";
-			c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			c.Response.Close();
+			catch (Exception) { }
 		}
 	}
 

@@ -66,6 +66,11 @@ namespace UnityEngine
 				if (!r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			if (typeof(Transform).IsAssignableFrom(type) && type.IsInstanceOfType(m_Transform)) return m_Transform;
 			var c = (Component)Activator.CreateInstance(type, true);
+			// As Unity's serializer does, a new component's serialized UnityEvent fields are never null.
+			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.GetValue(c) == null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+						f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
 			Attach(c);
 			Engine.Refresh(c);
 			return c;

@@ -80,7 +80,7 @@ namespace Game.Tests
 			return a;
 		}
 
-		// A character prefab as saved in the project: its UnityEvents exist.
+		// A character prefab as saved in the project.
 		internal static GameObject Prefab<TController, TChar>(string name, params System.Type[] more) where TController : Component where TChar : Component
 		{
 			GameObject fab = Resources.CreatePrefab(name);
@@ -88,9 +88,7 @@ namespace Game.Tests
 			MakeActor(fab);
 			fab.AddComponent<TController>();
 			foreach (System.Type t in more) fab.AddComponent(t);
-			Component c = fab.AddComponent<TChar>();
-			foreach (FieldInfo f in typeof(PhotonCharacter).GetFields())
-				if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(f.FieldType) && !f.IsStatic) f.SetValue(c, System.Activator.CreateInstance(f.FieldType));
+			fab.AddComponent<TChar>();
 			return fab;
 		}
 
