@@ -13,12 +13,12 @@ namespace Host
 		// Runs one command line; false on quit.
 		public static bool Run(string line, TextWriter output)
 		{
-			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0)
+			string rest = line.Trim();
+			string command = Word(ref rest);
+			if (command == "")
 				return true;
-			string arg = words.Length > 1 ? words[1] : "";
-			string rest = words.Length > 2 ? words[2] : "";
-			switch (words[0])
+			string arg = Word(ref rest);
+			switch (command)
 			{
 				case "quit":
 					return false;
@@ -40,8 +40,11 @@ namespace Host
 				case "send":
 					Send(Find(arg, output), rest);
 					break;
+				case "mouse":
+					Mouse(arg, rest, output);
+					break;
 				default:
-					output.WriteLine("unknown command: " + words[0]);
+					output.WriteLine("unknown command: " + command);
 					break;
 			}
 			Engine.Step();
@@ -56,6 +59,18 @@ namespace Host
 				Engine.Step();
 				System.Threading.Thread.Sleep(1);
 			}
+		}
+
+		// Takes the next word off the line; a word in quotes may hold spaces.
+		static string Word(ref string line)
+		{
+			bool quoted = line.StartsWith("\"");
+			int end = quoted ? line.IndexOf('"', 1) : line.IndexOf(' ');
+			if (end < 0)
+				end = line.Length;
+			string word = quoted ? line.Substring(1, Math.Max(end - 1, 0)) : line.Substring(0, end);
+			line = end < line.Length ? line.Substring(end + 1).TrimStart() : "";
+			return word;
 		}
 
 		static GameObject Find(string path, TextWriter output)
@@ -76,6 +91,24 @@ namespace Host
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.interactable)
 				button.onClick.Invoke();
+		}
+
+		// A left click: the button down for a frame at the screen point X Y, or where the object at PATH shows on the
+		// main camera; it comes up in the next frame.
+		static void Mouse(string x, string y, TextWriter output)
+		{
+			if (float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out float px) && float.TryParse(y, NumberStyles.Float, CultureInfo.InvariantCulture, out float py))
+				Input.mousePosition = new Vector3(px, py, 0);
+			else
+			{
+				GameObject go = Find(x, output);
+				if (go == null)
+					return;
+				Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
+			}
+			Input.SetMouseButton(0, true);
+			Engine.Step();
+			Input.SetMouseButton(0, false);
 		}
 
 		// Types into an InputField, or sets a Slider to the typed value.
@@ -115,13 +148,13 @@ namespace Host
 		{
 			if (go == null)
 				return;
-			string[] parts = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-			if (parts.Length == 1)
+			string message = Word(ref rest);
+			if (rest == "")
 			{
-				go.SendMessage(parts[0], SendMessageOptions.DontRequireReceiver);
+				go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 				return;
 			}
-			go.SendMessage(parts[0], Value(parts[1]), SendMessageOptions.DontRequireReceiver);
+			go.SendMessage(message, Value(rest.Trim('"')), SendMessageOptions.DontRequireReceiver);
 		}
 
 		static object Value(string text)

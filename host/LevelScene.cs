@@ -43,9 +43,11 @@ namespace Host
 			engine.ui = ui;
 			LevelAudioEngine music = engineGo.AddComponent<LevelAudioEngine>();
 			music.waiting = Child(engineGo, "waiting").AddComponent<AudioSource>();
+			music.waiting.Play();
 			music.attack = Child(engineGo, "attack").AddComponent<AudioSource>();
 			music.attack2 = Child(engineGo, "attack2").AddComponent<AudioSource>();
 			music.attack3 = Child(engineGo, "attack3").AddComponent<AudioSource>();
+			music.attack.volume = music.attack2.volume = music.attack3.volume = 0;
 			foreach (string sound in new[] { "ready", "buy", "pickup" })
 				Child(engineGo, sound).AddComponent<AudioSource>();
 			engineGo.AddComponent<vibra>();
@@ -59,10 +61,11 @@ namespace Host
 			global.iceFab = Resources.CreatePrefab("FX/Ice");
 			global.fireFab = Resources.CreatePrefab("FX/Fire");
 			global.bloodEffect = Resources.CreatePrefab("FX/Blood");
+			global.bloodEffect.AddComponent<BloodFade>();
 			global.bloodExplosionEffect = Resources.CreatePrefab("FX/BloodExplosion");
 			global.darkAura = Resources.CreatePrefab("FX/DarkAura");
 			global.darkAura.tag = "DarkAura";
-			global.darkAura.AddComponent<SphereCollider>();
+			Trigger(global.darkAura);
 			global.darkAura.AddComponent<DarkAura>();
 
 			GameObject waves = new GameObject("Level01WaveMaster");
@@ -82,14 +85,22 @@ namespace Host
 			sun.AddComponent<Light>();
 			sun.AddComponent<DayOfTime>().speed = 0.5f;
 			GameObject circle = new GameObject("circleTarget");
-			circle.AddComponent<SphereCollider>();
+			Trigger(circle).radius = 2;
 			circle.AddComponent<CircleTarget>();
 			Child(circle, "t").transform.localPosition = new Vector3(0, 0, 1);
 			circle.transform.position = new Vector3(-20, 0, -20);
+			GameObject ground = new GameObject("Ground");
+			ground.layer = 8;
+			BoxCollider floor = ground.AddComponent<BoxCollider>();
+			floor.size = new Vector3(100, 1, 100);
+			floor.center = new Vector3(0, -0.5f, 0);
 
+			// High over the arena's middle, looking straight down.
 			GameObject cam = new GameObject("Main Camera");
 			cam.tag = "MainCamera";
 			cam.AddComponent<Camera>();
+			cam.transform.position = new Vector3(0, 30, 0);
+			cam.transform.rotation = Quaternion.Euler(90, 0, 0);
 			DeathCameraController death = cam.AddComponent<DeathCameraController>();
 			death.enabled = false;
 			death.offset = new Vector3(0, 12, -8);
@@ -109,6 +120,7 @@ namespace Host
 		static void BuildHud(GameObject ui, GameObject popup)
 		{
 			UI notices = ui.AddComponent<UI>();
+			ui.AddComponent<SkillConfirm>();
 			notices.notificationPanel = Child(ui, "Notifications").transform;
 			notices.notifcationPref = Resources.CreatePrefab("UI/Notification");
 			Path(notices.notifcationPref, "Text/Image").AddComponent<Image>().gameObject.SetActive(false);
@@ -325,10 +337,10 @@ namespace Host
 		{
 			GameObject bullet = Resources.CreatePrefab("Ammo/Bullet");
 			bullet.AddComponent<MeshRenderer>();
-			bullet.AddComponent<SphereCollider>();
+			Trigger(bullet);
 			bullet.AddComponent<AmmoScript>().speed = 20;
 			GameObject monsterBullet = Resources.CreatePrefab("Ammo/MonsterBullet");
-			monsterBullet.AddComponent<SphereCollider>();
+			Trigger(monsterBullet);
 			monsterBullet.AddComponent<MonsterAmmo>();
 			BuildPlayer(popup, bullet);
 			var items = new[] { "Dollar", "HP1", "HP2", "HP3", "Water", "ShotgunAmmo", "AutomatAmmo", "Apple" };
@@ -337,13 +349,28 @@ namespace Host
 			{
 				GameObject item = Resources.CreatePrefab(items[i]);
 				item.AddComponent<PhotonView>();
-				item.AddComponent<SphereCollider>();
+				Trigger(item);
 				item.AddComponent<PickupItems>().type = types[i];
 			}
 			for (int n = 1; n <= 50; n++)
 				BuildEnemy("Enemy" + n, popup, monsterBullet);
-			foreach (string name in Variants)
-				BuildEnemy(name, popup, monsterBullet);
+			// The variants take turns: one shoots, the next slows with its blows, the next casts the dark aura.
+			for (int i = 0; i < Variants.Length; i++)
+			{
+				Enemy enemy = BuildEnemy(Variants[i], popup, monsterBullet);
+				enemy.dDistance = i % 3 == 0 ? 8 : i % 3 == 2 ? 6 : 0;
+				enemy.slowly = i % 3 == 1;
+				enemy.darkAura = i % 3 == 2;
+			}
+		}
+
+		// A trigger collider that the mouse's ray passes through (layer Ignore Raycast).
+		static SphereCollider Trigger(GameObject go)
+		{
+			go.layer = 2;
+			SphereCollider collider = go.AddComponent<SphereCollider>();
+			collider.isTrigger = true;
+			return collider;
 		}
 
 		// The wave master's enemy names beyond EnemyN.
@@ -352,12 +379,15 @@ namespace Host
 			"Enemy40_1 Enemy41_1 Enemy42_1 Enemy42_2 Enemy42_3 Enemy43_1 Enemy44_1 Enemy45_1 Enemy46_1 Enemy47_1 Enemy48_1 Enemy49_1 Enemy50_1 Enemy50_2 Enemy50_3 " +
 			"Enemy50_4 Enemy50_5 Enemy50_6").Split(' ');
 
-		static void BuildEnemy(string name, GameObject popup, GameObject monsterBullet)
+		static Enemy BuildEnemy(string name, GameObject popup, GameObject monsterBullet)
 		{
 			GameObject go = Resources.CreatePrefab(name);
 			go.tag = "Enemy";
+			go.layer = 19;
 			go.AddComponent<PhotonView>();
-			go.AddComponent<Actor>();
+			ObjectDestroyerHandler body = go.AddComponent<Actor>().objectDestroyer;
+			body.method = ObjectDestroyerHandler.DestroyMethod.Destroy;
+			body.opt_c = 1;
 			go.AddComponent<NavMeshAgent>().speed = 3;
 			go.AddComponent<AudioSource>();
 			go.AddComponent<SphereCollider>();
@@ -365,11 +395,11 @@ namespace Host
 			Child(go, "t");
 			Child(go, "trigger").AddComponent<CircleTarget>().enemyTrigger = true;
 			Enemy enemy = go.AddComponent<Enemy>();
-			enemy.hp = enemy.maxHp = 30;
+			enemy.hp = enemy.maxHp = 8;
 			enemy.moveSpeed = 3;
 			enemy.money = 10;
 			enemy.mDistance = 1.5f;
-			enemy.mDamage = enemy.dDamage = 5;
+			enemy.mDamage = enemy.dDamage = 2;
 			enemy.mExecute = enemy.dExecute = 0.5f;
 			enemy.mCooldown = 2;
 			enemy.dCooldown = 3;
@@ -378,6 +408,7 @@ namespace Host
 			enemy.hud = Child(go, "HUD").transform;
 			enemy.dmgFab = popup;
 			go.AddComponent<EnemyReady>();
+			return enemy;
 		}
 
 		const string Hand = "Reference/Hips/Spine/Spine1/Spine2/RightShoulder/RightArm/RightForeArm/RightHand";
@@ -423,7 +454,9 @@ namespace Host
 			weapon.networkAmmo = bullet;
 			Inventory bag = go.AddComponent<Inventory>();
 			bag.slot1 = bag.slot2 = bag.slot3 = bag.slot4 = bag.slot5 = "";
-			go.AddComponent<Footsteps>();
+			Footsteps steps = go.AddComponent<Footsteps>();
+			steps.f1 = steps.summer1 = steps.winter1 = new AudioClip { name = "StepLeft" };
+			steps.f2 = steps.summer2 = steps.winter2 = new AudioClip { name = "StepRight" };
 			Customization outfit = go.AddComponent<Customization>();
 			outfit.policeUniversal = Skin("policeUniversal");
 			outfit.policeM1 = Skin("policeM1");
@@ -475,6 +508,27 @@ namespace Host
 			if (PhotonNetwork.playerName == "")
 				PhotonNetwork.playerName = AccountProvider.Data.NickName;
 			PhotonNetwork.Instantiate("Player", transform.position, transform.rotation, 0);
+		}
+	}
+
+	// The level UI's skill confirm: releasing the mouse while a skill is aimed uses it.
+	public class SkillConfirm : MonoBehaviour
+	{
+		void Update()
+		{
+			GameObject me = PhotonNetwork.player.TagObject as GameObject;
+			GamePlayer player = me != null ? me.GetComponent<GamePlayer>() : null;
+			if (Input.GetMouseButtonUp(0) && player != null && player.skillTargetingMode)
+				player.SendMessage("UseSkill" + player.activeSkill);
+		}
+	}
+
+	// The blood effect's particles removed their object once played; the placeholder does it here.
+	public class BloodFade : MonoBehaviour
+	{
+		void Start()
+		{
+			Destroy(gameObject, 1f);
 		}
 	}
 

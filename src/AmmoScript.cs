@@ -23,7 +23,7 @@ public class AmmoScript : Photon.MonoBehaviour {
         else if(color=="white")transform.GetComponent<Renderer>().material.SetColor("_TintColor", Color.white);
     }
     void Update () {
-        transform.Translate(Vector3.up * Time.deltaTime * speed);
+        transform.Translate(Vector3.forward * Time.deltaTime * speed);
         if(timer>0)timer -= 1f*Time.deltaTime;
         else Destr();
     }

@@ -42,7 +42,7 @@ public class LevelEngine : MonoBehaviour
 			gameTime += Time.deltaTime;
 	}
 
-	// Every client follows the ready marks (music, currWave); only the master spawns and sends RPCs.
+	// Every client follows the ready marks (music, currWave, its own player's regeneration); only the master spawns and sends RPCs.
 	public void CheckReady()
 	{
 		PhotonPlayer[] players = PhotonNetwork.playerList;
@@ -56,6 +56,7 @@ public class LevelEngine : MonoBehaviour
 		}
 		currWave++;
 		GetComponent<LevelAudioEngine>().SetAttack();
+		((GameObject)PhotonNetwork.player.TagObject).GetComponent<GamePlayer>().HpRegen();
 		if (!PhotonNetwork.isMasterClient)
 			return;
 		attack = true;

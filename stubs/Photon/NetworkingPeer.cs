@@ -269,7 +269,10 @@ public class NetworkingPeer
 	public void RemovePhotonView(PhotonView view)
 	{
 		PhotonView v;
-		if (photonViewList.TryGetValue(view.viewID, out v) && ReferenceEquals(v, view)) photonViewList.Remove(view.viewID);
+		if (!photonViewList.TryGetValue(view.viewID, out v) || !ReferenceEquals(v, view)) return;
+		// The id is free again once no live view holds it.
+		photonViewList.Remove(view.viewID);
+		allocatedIds.Remove(view.viewID);
 	}
 
 	public PhotonView GetPhotonView(int viewID)

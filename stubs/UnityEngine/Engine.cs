@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (not a Unity type; the host's and tests' handle): frames, messages,
-// coroutines, Invoke, deferred Destroy, scene building with deferred Awake, and Reset between runs.
+// physics, coroutines, Invoke, deferred Destroy, scene building with deferred Awake, and Reset between runs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +35,7 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray())
 				if (!c.started && c.enabledCalled && !c.destroyed) { c.started = true; Send(c, "Start"); }
 			Phase("FixedUpdate");
+			Physics.Simulate();
 			Coroutines(0);
 			Phase("Update");
 			Coroutines(1);

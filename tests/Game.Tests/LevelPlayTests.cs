@@ -61,12 +61,12 @@ namespace Game.Tests
 			Engine.Run(4.5f);
 			DarkAura aura = Object.FindObjectOfType<DarkAura>();
 			Assert.Equal(p.transform.Find("auraPosition").position, aura.transform.position);
-			p.SendMessage("OnTriggerEnter", aura.GetComponent<Collider>());
+			Object.Destroy(e.gameObject);
 			Engine.Run(1.5f);
 			Assert.True(p.confusion && p.slowly);
 			Assert.Equal(2.7f, Speed(p));
 			Assert.True(Ui("DeBuffPanel/Slow").activeSelf);
-			Assert.Equal("8", Play.Do("show _UI_/DeBuffPanel/Confusion/timer"));
+			Assert.Equal("7", Play.Do("show _UI_/DeBuffPanel/Confusion/timer"));
 			Engine.Run(9);
 			Assert.False(p.confusion || p.slowly);
 			Assert.False(Ui("DeBuffPanel/Confusion").activeSelf || Ui("DeBuffPanel/Slow").activeSelf);
@@ -171,24 +171,23 @@ namespace Game.Tests
 			e.shield = 5;
 			Engine.Step();
 			CircleTarget circle = GameObject.Find("circleTarget").GetComponent<CircleTarget>();
-			System.Action<int, System.Action> cast = (n, use) =>
+			// Aimed at the enemy with the mouse; releasing it confirms the skill.
+			System.Action<int> cast = n =>
 			{
 				p.UseSkill(n);
 				Assert.True(p.skillTargetingMode && Ui("ButtonStopSkill").activeSelf && Ui("Skill/" + n + "/sel").activeSelf);
-				circle.SendMessage("OnTriggerEnter", e.GetComponent<Collider>());
-				use();
-				Engine.Step();
+				Play.Do("mouse Enemy1(Clone)");
 				Assert.False(p.skillTargetingMode || Ui("Skill/" + n + "/sel").activeSelf);
 				Assert.Empty(circle.mobs);
 			};
-			cast(3, p.UseSkill3);
+			cast(3);
 			Assert.Same(p.gameObject, e.target);
 			Assert.Equal(1, p.agression);
-			cast(4, p.UseSkill4);
+			cast(4);
 			Assert.Equal(0f, e.shield);
-			cast(5, p.UseSkill5);
+			cast(5);
 			Assert.Equal(1.5f, e.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
-			cast(6, p.UseSkill6);
+			cast(6);
 			Assert.True(e.GetComponent<Actor>().IsDead());
 			Assert.Equal("40/100", Play.Do("show _UI_/Status/CountMP"));
 			p.UseSkill(3);
@@ -209,7 +208,7 @@ namespace Game.Tests
 			Assert.Equal(100f, p.hp);
 			Engine.Run(2);
 			Assert.True(e.transform.position.x <= 1.5f);
-			Assert.Equal(95f, p.hp);
+			Assert.Equal(98f, p.hp);
 			Assert.True(p.slowly);
 		}
 
@@ -223,14 +222,12 @@ namespace Game.Tests
 			MonsterAmmo[] shots = Object.FindObjectsOfType<MonsterAmmo>();
 			Assert.Equal(2, shots.Length);
 			Assert.Single(shots, s => s.isNetwork);
-			Assert.Equal(5f, shots.Single(s => !s.isNetwork).damage);
+			Assert.Equal(2f, shots.Single(s => !s.isNetwork).damage);
 			float x = shots[0].transform.position.x;
 			Engine.Step();
 			Assert.True(shots[0].transform.position.x < x);
-			foreach (MonsterAmmo shot in shots)
-				shot.SendMessage("OnTriggerEnter", p.GetComponent<Collider>());
-			Engine.Run(0.1f);
-			Assert.Equal(95f, p.hp);
+			Engine.Run(0.5f);
+			Assert.Equal(98f, p.hp);
 			Assert.Empty(Object.FindObjectsOfType<MonsterAmmo>());
 		}
 
@@ -248,9 +245,9 @@ namespace Game.Tests
 			engine.kill = kills;
 			Enemy e = Spawn(5);
 			Engine.Step();
-			Shoot(e, 20);
+			Shoot(e, 5);
 			Assert.Equal(100f, p.hp);
-			Shoot(e, 20);
+			Shoot(e, 5);
 			Engine.Step();
 			Assert.True(e.GetComponent<Actor>().IsDead());
 			Assert.Equal(kills + 1, engine.kill);
@@ -262,10 +259,10 @@ namespace Game.Tests
 
 		// A shield takes its value off each hit and absorbs a hit no larger; a piercing hit ignores it.
 		[Theory]
-		[InlineData(0f, 10f, false, 20f)]
-		[InlineData(4f, 10f, false, 24f)]
-		[InlineData(10f, 8f, false, 30f)]
-		[InlineData(10f, 8f, true, 22f)]
+		[InlineData(0f, 5f, false, 3f)]
+		[InlineData(4f, 5f, false, 7f)]
+		[InlineData(10f, 8f, false, 8f)]
+		[InlineData(10f, 6f, true, 2f)]
 		public void EnemyShieldSoftensHits(float shield, float dmg, bool pierce, float hp)
 		{
 			Level();
@@ -327,7 +324,7 @@ namespace Game.Tests
 			GamePlayer p = Level();
 			GameObject sun = Object.FindObjectOfType<DayOfTime>().gameObject;
 			GameObject torch = p.transform.Find("light").gameObject;
-			sun.SendMessage("SetNight");
+			Play.Do("send \"Directional Light\" SetNight");
 			Engine.Run(2.5f);
 			Assert.True(sun.GetComponent<Light>().intensity <= 0 && torch.activeSelf);
 			sun.SendMessage("SetDay");

@@ -157,14 +157,12 @@ namespace Game.Tests
 			Weapon weapon = Me.GetComponent<Weapon>();
 			Ready(2.1f);
 			Enemy enemy = Enemies.Single();
-			weapon.Attack(enemy.transform.position);
-			Assert.Equal("7/∞", Play.Do("show _UI_/Weapon/Pistol/Text"));
-			Play.Do("send Bullet(Clone) OnTriggerEnter Enemy1(Clone)");
-			Assert.Equal(26f, enemy.hp);
+			Assert.Equal("7/∞", Play.Do("mouse Enemy1(Clone)", "mouse Enemy1(Clone)", "show _UI_/Weapon/Pistol/Text"));
+			Assert.Equal(8f, enemy.hp);
+			Play.Do("wait 1.2");
+			Assert.Equal(4f, enemy.hp);
 			Assert.Null(GameObject.Find("Bullet(Clone)"));
 			Assert.Equal(100, Player.accuracy);
-			weapon.Attack(enemy.transform.position);
-			Assert.Equal("7/∞", Play.Do("show _UI_/Weapon/Pistol/Text"));
 			Assert.Equal("8/∞", Play.Do("click _UI_/Weapon/Pistol", "show _UI_/Weapon/Pistol/Text"));
 			Assert.Equal("active", Play.Do("show _UI_/Reloaded"));
 			Play.Do("click _UI_/ButtonShop", "click _UI_/Shop/Shotgun/Buy", "click _UI_/Shop/Close", "click _UI_/Weapon/Shotgun", "wait 3");
@@ -174,6 +172,17 @@ namespace Game.Tests
 			weapon.Attack(enemy.transform.position);
 			Assert.Equal(25f, Object.FindObjectOfType<AmmoScript>().damage);
 			Assert.Equal("5/0", Play.Do("show _UI_/Weapon/Shotgun/Text"));
+		}
+
+		[Fact]
+		public void TheHpRegenerationPerkHealsAtTheNextWave()
+		{
+			Start(1500);
+			Play.Do("click _UI_/ButtonShop", "click _UI_/Shop/Perks/2", "click _UI_/Shop/Close");
+			PhotonView.Get(Me).RPC("Hit", PhotonTargets.All, 50f, false);
+			Ready(0.1f);
+			Assert.Equal(1, Level.currWave);
+			Assert.Equal("65/100", Play.Do("show _UI_/Status/CountHP"));
 		}
 
 		[Theory]

@@ -206,7 +206,14 @@ namespace Game.Tests
 			Assert.True(mobile.RunAndGetBool());
 			Assert.True(Use(bx, new FenleVik.IsOverUI()).RunAndGetBool());
 			Assert.False(Use(bx, new FenleVik.IsActiveInHierarchy { go = G(hidden) }).RunAndGetBool());
-			Assert.Null(Use(bx, new FenleVik.Raycast { distance = F(50) }).RunAndGetGameObject());
+			FenleVik.Raycast ray = Use(bx, new FenleVik.Raycast { distance = F(50) });
+			Assert.Null(ray.RunAndGetGameObject());
+			GameObject ahead = new GameObject("Ahead"), behind = new GameObject("Behind");
+			ahead.AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 5);
+			behind.AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, -5);
+			Assert.Same(ahead, ray.RunAndGetGameObject());
+			ahead.SetActive(false);
+			Assert.Null(ray.RunAndGetGameObject());
 			Assert.Null(Use(bx, new FenleVik.LinecastGameObject { end = V(Vector3.forward), targets = FenleVik.LinecastGameObject.Target.AllActors }).RunAndGetGameObject());
 			Use(bx, new FenleVik.ChangeQualityLevel { level = I(1) }).Run(BlockReturn.OK);
 			Assert.Equal(1, QualitySettings.GetQualityLevel());
