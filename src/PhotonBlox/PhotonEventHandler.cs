@@ -102,12 +102,14 @@ namespace PhotonBlox
 		}
 
 		/// <summary>
-		/// Passes the view, sender, time and each instantiation datum as data1, data2, ...
+		/// Passes this object's view (PUN leaves info.photonView null here), the sender, time and
+		/// each instantiation datum as data1, data2, ...
 		/// </summary>
 		void OnPhotonInstantiate(PhotonMessageInfo info)
 		{
-			List<plyEventArg> args = new List<plyEventArg> { new plyEventArg("view", info.photonView), new plyEventArg("sender", info.sender), new plyEventArg("timeStamp", info.timestamp) };
-			object[] data = info.photonView != null ? info.photonView.instantiationData : null;
+			PhotonView view = PhotonView.Get(this);
+			List<plyEventArg> args = new List<plyEventArg> { new plyEventArg("view", view), new plyEventArg("sender", info.sender), new plyEventArg("timeStamp", info.timestamp) };
+			object[] data = view != null ? view.instantiationData : null;
 			for (int i = 0; data != null && i < data.Length; i++) args.Add(new plyEventArg("data" + (i + 1), data[i]));
 			Run("On Photon Instantiate", args.ToArray());
 		}

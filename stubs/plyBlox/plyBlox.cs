@@ -89,28 +89,28 @@ namespace plyBloxKit
 		public void SetVarValue(string n, object v) { if (VariableDefined(n)) variables[n].value = v; else variables[n] = new plyVar(n, v); }
 	}
 
-	// The blox component: local variables and lists, and events; on Start each event goes to the handler of its HandlerType().
+	// The blox component: local variables and lists, and events; on Awake each event goes to the handler of its HandlerType().
 	public class plyBlox : MonoBehaviour
 	{
 		public List<plyEvent> events = new List<plyEvent>();
 		public UnityEvent<plyEvent> onBloxEvent = new UnityEvent<plyEvent>();
 		Dictionary<string, object> locals = new Dictionary<string, object>();
 		List<plyEventHandler> handlers = new List<plyEventHandler>();
-		bool started;
+		bool awoken;
 		public plyBloxGlobal BloxGlobal { get { return plyBloxGlobal.Instance; } }
 
-		protected void Start()
+		protected void Awake()
 		{
-			started = true;
+			awoken = true;
 			for (int i = 0; i < events.Count; i++) events[i] = Attach(events[i]);
 			foreach (plyEventHandler h in handlers) h.CheckEvents();
 		}
 
-		// Adds an event built in code; after Start it goes to its handler at once.
+		// Adds an event built in code; after Awake it goes to its handler at once.
 		public void AddEvent(plyEvent e)
 		{
-			events.Add(started ? Attach(e) : e);
-			if (started) foreach (plyEventHandler h in handlers) h.CheckEvents();
+			events.Add(awoken ? Attach(e) : e);
+			if (awoken) foreach (plyEventHandler h in handlers) h.CheckEvents();
 		}
 
 		// Events and blocks still owned by another blox (copied by Instantiate) are copied first.

@@ -31,8 +31,9 @@ namespace Game.Tests
 		// A blox (the object's own, if it has one) with these events, started as a scene starts it.
 		internal static plyBlox Blox(GameObject go, params plyEvent[] events)
 		{
-			plyBlox b = go.GetComponent<plyBlox>() ?? go.AddComponent<plyBlox>();
-			b.events.AddRange(events);
+			plyBlox b = go.GetComponent<plyBlox>();
+			if (b) foreach (plyEvent e in events) b.AddEvent(e);
+			else b = CharacterTests.Blox(go, events);
 			Engine.Step();
 			return b;
 		}

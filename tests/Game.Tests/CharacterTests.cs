@@ -38,10 +38,11 @@ namespace Game.Tests
 		internal static plyEvent Ev(plyEvent e, params plyBlock[] blocks) { e.blocks.AddRange(blocks); return e; }
 		internal static Mark M(params string[] vars) { return new Mark { vars = vars }; }
 
+		// A blox with these events, awoken once they are set, as a scene file gives them.
 		internal static plyBlox Blox(GameObject go, params plyEvent[] events)
 		{
-			plyBlox b = go.AddComponent<plyBlox>();
-			b.events.AddRange(events);
+			plyBlox b = null;
+			Engine.Load(() => { b = go.AddComponent<plyBlox>(); b.events.AddRange(events); });
 			return b;
 		}
 
@@ -395,20 +396,14 @@ namespace Game.Tests
 			Assert.Equal(0, canvas.transform.childCount);
 		}
 
-		// An event of a handler that no plyEvent class of the project names (plyBlox would give it to that handler).
-		public class HandlerEvent<T> : plyEvent
-		{
-			public HandlerEvent(string ident) { uniqueIdent = ident; }
-			public override System.Type HandlerType() { return typeof(T); }
-		}
-
-		// The player (tagged "Player", faction Heroes) and a hostile Orc it can target.
+		// The player (tagged "Player", faction Heroes) and a hostile Orc it can target; combat ends 2 s after the last hit.
 		internal static GameObject Fighters(out GameObject orc, params plyEvent[] events)
 		{
 			Reset();
 			GameObject p = null, o = null;
 			Play.Load(() =>
 			{
+				GameGlobal.BloxGlobal.SetVarValue("CombatTime", 2f);
 				ActorFaction heroes = new ActorFaction { id = new UniqueID("heroes") }, orcs = new ActorFaction { id = new UniqueID("orcs"), hostile = { new UniqueID("heroes") } };
 				p = new GameObject("Hero") { tag = "Player" };
 				MakeActor(p).factions.Add(heroes);
@@ -446,7 +441,7 @@ namespace Game.Tests
 				}
 				PlayerPrefs.SetInt("characterId", 1);
 				GameObject go = new GameObject("Spot");
-				Blox(go, Ev(new HandlerEvent<FenleVik.CharacterListHandler>("On Character Displayed"), M("index", "hasChanged")));
+				Blox(go, Ev(new FenleVik.CharacterListEvents.OnCharacterDisplayed(), M("index", "hasChanged")));
 				spot = go.AddComponent<FenleVik.CharacterSpot>();
 				spot.ignoreMonobehaviours = new MonoBehaviour[0];
 				FenleVik.CharacterList list = new GameObject("List").AddComponent<FenleVik.CharacterList>();
@@ -556,10 +551,9 @@ namespace Game.Tests
 		{
 			GameObject orc;
 			SystemObject_Value slash = new SystemObject_Value();
-			GameObject hero = Fighters(out orc, Ev(new HandlerEvent<FenleVik.CombatHandler>("On Combat"), M("attacker")), Ev(new HandlerEvent<FenleVik.CombatHandler>("On Out of Combat"), M()),
+			GameObject hero = Fighters(out orc, Ev(new FenleVik.CombatEvents.OnCombat(), M("attacker")), Ev(new FenleVik.CombatEvents.OnOutOfCombat(), M()),
 				Ev("Regen", new FenleVik.ChangeAttributeOverTime { attribName = "HP", val = F(2) }), Ev("Cancel", new FenleVik.CancelChangeAOT()),
 				Ev("Attack", new FenleVik.ActorAutoAttack { val = slash, learn = true }));
-			GameGlobal.BloxGlobal.SetVarValue("CombatTime", 2f);
 			slash.value = ScriptableObject.CreateInstance<Skill>();
 			Engine.Step();
 			FenleVik.ActorHandler relay = hero.GetComponent<FenleVik.ActorHandler>();

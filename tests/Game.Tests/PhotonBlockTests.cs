@@ -144,6 +144,21 @@ namespace Game.Tests
 			Assert.True(crate == null);
 		}
 
+		// PUN sends OnPhotonInstantiate during Instantiate, with no view in its info.
+		[Fact]
+		public void PhotonInstantiateEventRunsOnTheNewObjectWithItsViewSenderTimeAndData()
+		{
+			InRoom();
+			GameObject prefab = Resources.CreatePrefab("Crate");
+			prefab.AddComponent<PhotonView>();
+			Mark[] got = new[] { "view", "sender", "timeStamp", "data1", "data2" }.Select(v => new Mark { var = v }).ToArray();
+			Blox(prefab, Ev<OnPhotonInstantiateEvent>(got));
+			GameObject crate = PhotonNetwork.Instantiate("Crate", Vector3.zero, Quaternion.identity, 0, new object[] { 7, "x" });
+			object[] vars = got.Select(m => m.got.Single()).ToArray();
+			Assert.Equal(new object[] { crate.GetComponent<PhotonView>(), PhotonNetwork.player, 7, "x" }, new[] { vars[0], vars[1], vars[3], vars[4] });
+			Assert.Equal(Time.time, (double)vars[2], 2);
+		}
+
 		[Fact]
 		public void RpcBlocksRunTheRpcEventsOfTheView()
 		{

@@ -352,37 +352,61 @@ namespace Game.Tests
 			Assert.Equal(0, tracker.childCount);
 		}
 
+		// The events of six handlers, each fired as the engine or the handler's own trigger fires it.
 		[Fact]
-		public void EventHandlersRunTheirBloxEventsOnSceneTimerAndAnimationMessages()
+		public void HandlerEventsRunOnCombatSceneLoadsFootstepsAnimationEventsAndADisplayedCharacter()
 		{
 			Reset();
 			GameObject hero = null, model = null;
 			Play.Load(() =>
 			{
+				GameGlobal.BloxGlobal.SetVarValue("CombatTime", 2f);
 				hero = new GameObject("Hero");
 				hero.transform.position = new Vector3(1, 0, 2);
+				MakeActor(hero);
 				hero.AddComponent<PlayerBaseController>();
+				hero.AddComponent<FenleVik.ActorHandler>();
 				model = Add<Animator>(hero, "Model").gameObject;
-				Blox(hero, Ev(new HandlerEvent<CustomBlox.MonoHandler>("On Level Was Loaded"), M("level")), Ev(new HandlerEvent<FenleVik.SceneHandler>("On Scene Async Start"), M("sceneName")),
-					Ev(new HandlerEvent<FenleVik.SceneHandler>("On Scene Async Loading"), M("progress")), Ev(new HandlerEvent<FenleVik.SceneHandler>("On Scene Async Done"), M("sceneName")),
-					Ev(new CustomBlox.TimeEvents.OnTimer { name = "[Timer]Bomb" }, M("countDown")), Ev(new HandlerEvent<CustomBlox.FootstepHandler>("On Character Footstep"), M("pos")),
-					Ev(new HandlerEvent<FenleVik.MecanimHandler>("On Animation Event"), M("event", "object")));
+				Blox(hero, Ev(new FenleVik.CombatEvents.OnCombat(), M("attacker")), Ev(new FenleVik.CombatEvents.OnOutOfCombat(), M()),
+					Ev(new CustomBlox.MonoEvents.OnLevelWasLoaded(), M("level")), Ev(new FenleVik.SceneEvents.OnSceneAsyncStart(), M("sceneName")),
+					Ev(new FenleVik.SceneEvents.OnSceneAsyncLoading(), M("progress")), Ev(new FenleVik.SceneEvents.OnSceneAsyncDone(), M("sceneName")),
+					Ev(new CustomBlox.FootstepEvents.OnCharacterFootstep(), M("pos")), Ev(new FenleVik.MecanimEvents.OnAnimationEvent(), M("event")));
 				Object.DontDestroyOnLoad(hero);
 				UnityEngine.SceneManagement.SceneManager.AddScene(2, "Arena", () => { });
+				GameObject knight = Resources.CreatePrefab("Knight");
+				MakeActor(knight);
+				PlayerManager.Instance.playerCharacters.Add(new PlayerManagerCharacterData { characterPrefab = knight });
+				GameObject spot = new GameObject("Spot");
+				Blox(spot, Ev(new FenleVik.CharacterListEvents.OnCharacterDisplayed(), M("index", "hasChanged")));
+				spot.AddComponent<FenleVik.CharacterSpot>().ignoreMonobehaviours = new MonoBehaviour[0];
 			});
-			Engine.Step();
+			hero.GetComponent<Actor>().actorClass.HP.SetConsumableValue(4, new GameObject("Orc"));
+			Engine.Run(2.5f);
 			FenleVik.SceneHandler.TrackSceneStart("Arena");
 			FenleVik.SceneHandler.TrackScene(0.5f);
 			UnityEngine.SceneManagement.SceneManager.LoadScene("Arena");
 			Engine.Step();
 			FenleVik.SceneHandler.TrackSceneDone("Arena");
-			hero.GetComponent<CustomBlox.TimeHandler>().OnCountDown("Bomb", 3);
 			model.SendMessage("Footstep");
 			hero.GetComponent<PlayerBaseController>().isGrounded = false;
 			model.SendMessage("Footstep");
 			model.SendMessage("AnimationEvent", "Swing");
 			model.SendMessage("NewEvent", "Cast");
-			Assert.Equal(new[] { "On Scene Async Start Arena", "On Scene Async Loading 0.5", "On Level Was Loaded 2", "On Scene Async Done Arena", "[Timer]Bomb 3", "On Character Footstep " + new Vector3(1, 0, 2), "On Animation Event Swing ", "On Animation Event Cast " }, Mark.log);
+			Assert.Equal(new[] { "On Character Displayed 0 True", "On Combat Orc (UnityEngine.GameObject)", "On Out of Combat", "On Scene Async Start Arena", "On Scene Async Loading 0.5", "On Level Was Loaded 2",
+				"On Scene Async Done Arena", "On Character Footstep " + new Vector3(1, 0, 2), "On Animation Event Swing", "On Animation Event Cast" }, Mark.log);
+		}
+
+		[Fact]
+		public void StartTimerRunsItsTimerEventsOnceASecondDownToZero()
+		{
+			Reset();
+			plyBlox bx = null;
+			Play.Load(() => bx = Blox(new GameObject("Game"), Ev(new CustomBlox.TimeEvents.OnTimer { name = "[Timer]Bomb" }, M("countDown")), Ev("Go", new CustomBlox.StartTimer { id = S("Bomb"), seconds = I(2) })));
+			bx.TriggerEvent("Go");
+			Engine.Run(1.5f);
+			Assert.Equal(new[] { "[Timer]Bomb 2", "[Timer]Bomb 1" }, Mark.log);
+			Engine.Run(3f);
+			Assert.Equal(new[] { "[Timer]Bomb 2", "[Timer]Bomb 1", "[Timer]Bomb 0" }, Mark.log);
 		}
 	}
 }
