@@ -495,18 +495,30 @@ namespace Host
 		}
 	}
 
-	// The level graph's start: an offline room when Photon is in none, then the local player, spawned here as the level's spawn did.
+	// The level graph's start: after a login (Photon connected) the networked game, in a room joined or created as the
+	// menu's game panels did; else an offline room. The local player is spawned here once in the room, as the level's
+	// spawn did.
 	public class LevelStart : MonoBehaviour
 	{
 		void Awake()
 		{
-			if (!PhotonNetwork.inRoom)
+			if (PhotonNetwork.playerName == "")
+				PhotonNetwork.playerName = AccountProvider.Data.NickName;
+			LevelEngine engine = FindObjectOfType<LevelEngine>();
+			engine.isNetwork = PhotonNetwork.connected && !PhotonNetwork.offlineMode;
+			if (PhotonNetwork.inRoom)
+				OnJoinedRoom();
+			else if (engine.isNetwork)
+				PhotonNetwork.JoinOrCreateRoom("Level", null, null);
+			else
 			{
 				PhotonNetwork.offlineMode = true;
 				PhotonNetwork.CreateRoom("Level", null, null);
 			}
-			if (PhotonNetwork.playerName == "")
-				PhotonNetwork.playerName = AccountProvider.Data.NickName;
+		}
+
+		void OnJoinedRoom()
+		{
 			PhotonNetwork.Instantiate("Player", transform.position, transform.rotation, 0);
 		}
 	}

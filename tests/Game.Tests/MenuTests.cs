@@ -199,6 +199,22 @@ namespace Game.Tests
 			Assert.Equal(270, a.credit);
 		}
 
+		// From the menu into the level: the logged-in player's game is the networked one, and its wave reaches the account.
+		[Fact]
+		public void ALoggedInPlayersWaveIsUploadedToTheAccount()
+		{
+			GameServer.Account acc = LogIn(0);
+			Play.Do("scene level", "wait 0.5");
+			LevelEngine level = UnityEngine.Object.FindObjectOfType<LevelEngine>();
+			Assert.True(level.isNetwork && PhotonNetwork.inRoom && !PhotonNetwork.offlineMode);
+			Assert.Equal("active", Show("\"[Player] bob (MasterClient)\""));
+			level.wave1 = 1;
+			// A wave shorter than five seconds is not counted.
+			Play.Do("click _UI_/ButtonReady", "wait 4", "mouse Enemy1(Clone)", "wait 1.1", "mouse Enemy1(Clone)");
+			Until(() => level.kill == 1 && acc.totalKill == 1 && acc.totalTime > 0);
+			Assert.Equal(acc.totalTime, acc.maxTime);
+		}
+
 		[Fact]
 		public void SettingsTogglesSwitchMusicSoundAndVibration()
 		{
