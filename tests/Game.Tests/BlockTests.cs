@@ -4,6 +4,7 @@ using PhotonBlox;
 using plyBloxKit;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Values;
 
 namespace Game.Tests
 {
@@ -19,12 +20,6 @@ namespace Game.Tests
 			public override BlockReturn Run(BlockReturn param) { got.Add(var == null ? null : owningEvent.GetTempVarValue(var)); return param; }
 		}
 
-		internal static String_Value S(string v) { return new String_Value { value = v }; }
-		internal static Int_Value I(int v) { return new Int_Value { value = v }; }
-		internal static Bool_Value B(bool v) { return new Bool_Value { value = v }; }
-		internal static Vector3_Value V(Vector3 v) { return new Vector3_Value { value = v }; }
-		internal static GameObject_Value G(GameObject v) { return new GameObject_Value { value = v }; }
-		internal static SystemObject_Value O(object v) { return new SystemObject_Value { value = v }; }
 		internal static T Ev<T>(params plyBlock[] blocks) where T : plyEvent, new() { T e = new T(); e.blocks.AddRange(blocks); return e; }
 		internal static plyEvent Ev(string name, params plyBlock[] blocks) { plyEvent e = Ev<plyEvent>(blocks); e.name = name; return e; }
 

@@ -9,6 +9,7 @@ using PhotonBlox;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Values;
 
 namespace Game.Tests
 {
@@ -28,12 +29,6 @@ namespace Game.Tests
 			}
 		}
 
-		internal static String_Value S(string v) { return new String_Value { value = v }; }
-		internal static Int_Value I(int v) { return new Int_Value { value = v }; }
-		internal static Float_Value F(float v) { return new Float_Value { value = v }; }
-		internal static GameObject_Value G(GameObject v) { return new GameObject_Value { value = v }; }
-		internal static SystemObject_Value O(object v) { return new SystemObject_Value { value = v }; }
-		internal static Vector3_Value V(Vector3 v) { return new Vector3_Value { value = v }; }
 		internal static plyEvent Ev(string name, params plyBlock[] blocks) { return Ev(new plyEvent { name = name }, blocks); }
 		internal static plyEvent Ev(plyEvent e, params plyBlock[] blocks) { e.blocks.AddRange(blocks); return e; }
 		internal static Mark M(params string[] vars) { return new Mark { vars = vars }; }

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Game.Tests.BlockTests;
+using static Game.Tests.Values;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace Game.Tests

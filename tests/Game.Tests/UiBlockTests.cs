@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.CharacterTests;
+using static Game.Tests.Values;
 
 namespace Game.Tests
 {
