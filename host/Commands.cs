@@ -26,8 +26,8 @@ namespace Host
 					Wait(float.Parse(arg, CultureInfo.InvariantCulture));
 					return true;
 				case "scene":
-					SceneManager.LoadScene(arg);
-					break;
+					Load(arg);
+					return true;
 				case "click":
 					Click(Find(arg, output));
 					break;
@@ -49,6 +49,15 @@ namespace Host
 			}
 			Engine.Step();
 			return true;
+		}
+
+		// Loads a scene and runs its first frames, as Unity shows it before the player can click: the level's player
+		// joins its room and starts in them.
+		public static void Load(string scene)
+		{
+			SceneManager.LoadScene(scene);
+			for (int i = 0; i < 5; i++)
+				Engine.Step();
 		}
 
 		// Runs frames for the given seconds of game time, giving the network a moment each frame.

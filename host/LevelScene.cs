@@ -138,7 +138,10 @@ namespace Host
 			for (int i = 1; i <= 6; i++)
 			{
 				int n = i;
-				GameObject skill = Button(skills, "" + n, () => Me.GetComponent<GamePlayer>().UseSkill(n)).gameObject;
+				Button button = Button(skills, "" + n, () => Me.GetComponent<GamePlayer>().UseSkill(n));
+				// As GamePlayer's mp thresholds leave them for the starting 10 mp: 4 needs 15, 5 and 6 need 20.
+				button.interactable = n <= 3;
+				GameObject skill = button.gameObject;
 				Child(skill, "sel").SetActive(false);
 				skill.SetActive(false);
 			}
@@ -171,8 +174,7 @@ namespace Host
 			GameObject winner = Child(ui, "NotificationWinner");
 			winner.AddComponent<Image>().color = new Color(0, 0, 0, 0);
 			Text(winner, "Text");
-			FadeMainInfo fade = winner.AddComponent<FadeMainInfo>();
-			fade.WindowSpeed = fade.TextSpeed = 0.25f;
+			winner.AddComponent<FadeMainInfo>();
 			winner.SetActive(false);
 			GameObject stick = new GameObject("MobileJoystick", typeof(RectTransform));
 			stick.transform.SetParent(ui.transform, false);

@@ -2,7 +2,6 @@
 // loop and reads the player's commands on standard input (README lists them).
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Host
 {
@@ -11,8 +10,7 @@ namespace Host
 		public static int Main(string[] args)
 		{
 			Scenes.Register();
-			SceneManager.LoadScene(args.Length > 0 ? args[0] : Scenes.Language);
-			Engine.Step();
+			Commands.Load(args.Length > 0 ? args[0] : Scenes.Language);
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{

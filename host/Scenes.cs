@@ -15,6 +15,9 @@ namespace Host
 
 		public static void Register()
 		{
+			// The project's layer names: PhotonCharacter puts the local player on 18, GamePlayer fires at 19's enemies.
+			LayerMask.layerNames[18] = "Player";
+			LayerMask.layerNames[19] = "NPC";
 			SceneManager.AddScene(0, Language, BuildLanguage);
 			// LanguageScene.SetLanguage loads build index 3.
 			SceneManager.AddScene(3, Menu, BuildMenu);

@@ -37,6 +37,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ReadyAsTheFirstCommandAfterTheHostLoadsTheLevelStartsTheWave()
+		{
+			Play.Start("level");
+			Ready(2.1f);
+			Assert.Equal(1, Level.currWave);
+			Assert.NotEmpty(Enemies);
+		}
+
+		[Fact]
 		public void ReadyStartsTheWaveAndKillingItEndsTheWaveWithAWinner()
 		{
 			Start();

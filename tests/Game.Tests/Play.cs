@@ -2,7 +2,6 @@
 using System.IO;
 using plyBloxKit;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,8 +14,7 @@ namespace Game.Tests
 		{
 			Engine.Reset();
 			Host.Scenes.Register();
-			SceneManager.LoadScene(scene);
-			Engine.Step();
+			Host.Commands.Load(scene);
 		}
 
 		// Runs host command lines; returns what they printed.

@@ -234,6 +234,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NpcsOnlyRaycastHitsTheNpcLayerThroughADefaultObject()
+		{
+			Reset();
+			plyBlox bx = null;
+			GameObject npc = null;
+			Play.Load(() =>
+			{
+				Host.Scenes.Register();
+				bx = Blox(new GameObject("Game"));
+				new GameObject("Crate").AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 3);
+				npc = new GameObject("Npc") { layer = 19 };
+				npc.AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 6);
+			});
+			Assert.Same(npc, Use(bx, new FenleVik.Raycast { distance = F(50), targets = FenleVik.Raycast.Target.NpcsOnly }).RunAndGetGameObject());
+		}
+
+		[Fact]
 		public void ScreensShowUnderTheCanvasFadeOutWhenHiddenAndReportToTheBlox()
 		{
 			Reset();
