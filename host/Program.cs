@@ -1,7 +1,6 @@
 // The start: Unity's part for this game. It registers the game's scenes, loads the first one, runs the
 // loop and reads the player's commands on standard input (README lists them).
 using System;
-using UnityEngine;
 
 namespace Host
 {
