@@ -17,7 +17,7 @@ public class AccountProvider : MonoBehaviour
     public string NickColor;
     public string BulletColor;
     public string ads;
-    const string php = "http://game-server.example/seriousGame/php/Serious_saveCharProp.php";
+    const string php = "https://game-server.example/seriousGame/php/Serious_saveCharProp.php";
     string deviceId;
     public static AccountProvider _instance = null;
     public static AccountProvider Data {

@@ -22,7 +22,7 @@ public class Registration : MonoBehaviour
 
 	private string refCode;
 
-	string url = "http://game-server.example/seriousGame/php/AccountRegistration.php";
+	string url = "https://game-server.example/seriousGame/php/AccountRegistration.php";
 
 	private void OnEnable()
 	{
