@@ -55,6 +55,7 @@ public class BuyPerk4 : MonoBehaviour
             transform.GetChild(0).gameObject.SetActive(false);
             transform.GetChild(1).gameObject.SetActive(true);
             GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
+            GetComponent<Button>().interactable = false;
         }
         #endregion
         // The money label is found by scene name and path, so renaming "_UI_" or any node on

@@ -160,6 +160,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APerkOwnedBeforeTheShopFirstOpensCannotBeBoughtAgain()
+		{
+			Start(3000);
+			Player.ignoreShield = true;
+			Play.Do("click _UI_/ButtonShop", "click _UI_/Shop/Perks/4");
+			Assert.False(GameObject.Find("_UI_/Shop/Perks/4").GetComponent<Button>().interactable);
+			Assert.Equal(3000, Player.money);
+		}
+
+		[Fact]
 		public void PistolFiresABulletThatHitsAnEnemyThenReloadsAndSwitches()
 		{
 			Start(750);
