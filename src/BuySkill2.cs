@@ -33,10 +33,11 @@ public class BuySkill2 : MonoBehaviour
         player = mainPlayer.GetComponent<GamePlayer>();
         weapon = mainPlayer.GetComponent<Weapon>();
 
-        // An already bought skill gets the bought look here, but unlike the other shop buttons the
-        // button stays interactable.
+        // An already bought skill gets the bought look here, and the button is made
+        // non-interactable like the other shop buttons.
         if (skillButton.activeInHierarchy)
         {
+            transform.GetComponent<UnityEngine.UI.Button>().interactable = false;
             transform.GetChild(0).gameObject.SetActive(false);
             transform.GetChild(1).gameObject.SetActive(true);
             transform.GetComponent<UnityEngine.UI.Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
