@@ -23,7 +23,7 @@ public class CheckGameVersion : MonoBehaviour
     {
         WWW w = new WWW(url);
         yield return w;
-        if (w.text != string.Empty)
+        if (w.text != string.Empty && w.text.Contains("|"))
         {
             string[] arr = w.text.Split("|"[0]);
             Debug.Log("Actual version: " + arr[0]);

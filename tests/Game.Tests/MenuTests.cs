@@ -145,6 +145,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void VersionCheckOffersRetryWhenVersionFileHasNoSeparator()
+		{
+			File.WriteAllText(server.VersionPath, "1.0");
+			Play.Start("menu");
+			Until(() => Show("UI/CheckVersionWindow/CheckButton/Text") == "Check version");
+			Assert.True(GameObject.Find("UI/CheckVersionWindow/CheckButton").GetComponent<Button>().interactable);
+			Assert.False(Active("UI/UpdateWindow"));
+		}
+
+		[Fact]
 		public void SkinPreviewAndColoursForCredit()
 		{
 			GameServer.Account account = LogIn(200);
