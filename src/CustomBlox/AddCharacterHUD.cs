@@ -59,7 +59,8 @@ namespace CustomBlox {
             GameObject p = GameObject.Instantiate(prefab_go);
             // Passing false keeps the prefab's local position, rotation and scale relative to the
             // UI parent instead of preserving its world placement.
-            p.transform.SetParent(parent.RunAndGetGameObject().transform, false);               // Set our parent - Had to set ff to false for this parent to keep tranform update
+            if (parent != null)
+                p.transform.SetParent(parent.RunAndGetGameObject().transform, false);               // Set our parent - Had to set ff to false for this parent to keep tranform update
             CharacterHUD c = null;
             // An existing CharacterHUD on the prefab is reused so its inspector settings survive;
             // otherwise a default one is added.
