@@ -65,9 +65,11 @@ namespace CustomBlox
             GameObject col = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();
 
             GameObject obj = GameObject.Instantiate(p);
-            // The parent field is dereferenced unconditionally, so it must resolve to an object
-            // despite its -null- label.
-            obj.transform.SetParent(parent.RunAndGetGameObject().transform);
+            // An empty parent field leaves the HUD without a parent.
+            if (parent != null)
+            {
+                obj.transform.SetParent(parent.RunAndGetGameObject().transform);
+            }
 
             // Reuse a TextHUD already on the prefab so its settings survive; add one only when
             // missing.
