@@ -64,7 +64,7 @@ namespace CustomBlox
 		/// </summary>
 		public void OnCountDown(string id, int countDown)
 		{
-			if(events.Count == 0)
+			if(events.Count == 0 || !events.ContainsKey(id))
 			{
 				return;
 			}
