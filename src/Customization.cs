@@ -79,7 +79,7 @@ public class Customization : MonoBehaviour
 
         model = md;
 
-        // policeM3 has no branch here; a model name with no branch leaves mdl unset and the lines
+        // A model name with no branch leaves mdl unset and the lines
         // below then fail.
         if(model == "policeUniversal"){
             mdl = Instantiate(policeUniversal, transform);
@@ -87,6 +87,8 @@ public class Customization : MonoBehaviour
             mdl = Instantiate(policeM1, transform);
         }else if(model == "policeM2"){
             mdl = Instantiate(policeM2, transform);
+        }else if(model == "policeM3"){
+            mdl = Instantiate(policeM3, transform);
         }else if(model == "pilotF1"){
             mdl = Instantiate(pilotF1, transform);
         }else if(model == "pilotF2"){

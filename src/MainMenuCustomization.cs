@@ -97,6 +97,11 @@ public class MainMenuCustomization : MonoBehaviour
             GameObject obj = Instantiate(policeM2, charPoint);
             obj.GetComponent<Animator>().runtimeAnimatorController = controller;
         }
+        else if (skin == "policeM3")
+        {
+            GameObject obj = Instantiate(policeM3, charPoint);
+            obj.GetComponent<Animator>().runtimeAnimatorController = controller;
+        }
         else if (skin == "policeF1")
         {
             GameObject obj = Instantiate(policeF1, charPoint);

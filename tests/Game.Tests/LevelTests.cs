@@ -45,6 +45,17 @@ namespace Game.Tests
 			Assert.NotEmpty(Enemies);
 		}
 
+		// The account the level is loaded with carries the skin, as the menu leaves it behind.
+		[Fact]
+		public void APlayerInThePoliceM3SkinGetsTheModelAndItsWeapons()
+		{
+			Start();
+			AccountProvider.Data.Skin = "policeM3";
+			Play.Do("scene level", "wait 0.1");
+			Assert.NotNull(Me.transform.Find("model"));
+			Assert.True(Me.GetComponent<Weapon>().pistol.activeSelf);
+		}
+
 		[Fact]
 		public void ReadyStartsTheWaveAndKillingItEndsTheWaveWithAWinner()
 		{
