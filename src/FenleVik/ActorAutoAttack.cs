@@ -65,8 +65,12 @@ namespace FenleVik
             if (actor == null)
             {           
                 GameObject targ = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();
-                // If the target resolves to null the actor stays null and the selected-target
-                // check below will throw.
+                // If the target resolves to null the actor stays null and the block reports an error.
+                if (targ == null)
+                {
+                    Log(LogType.Log, "The Target is invalid.");
+                    return BlockReturn.Error;
+                }
                 if (targ != null)
                 {    
                     actor = targ.GetComponent<Actor>();
@@ -124,7 +128,7 @@ namespace FenleVik
             if (actor != null && actor.character.selectedTarget != null)
             {
                 Actor target = actor.character.selectedTarget.GetComponent<Actor>();
-                if (target.statusTowardsPlayer == StatusTowardsOther.Hostile)
+                if (target != null && target.statusTowardsPlayer == StatusTowardsOther.Hostile)
                 { 
                     actor.QueueSkillForExecution(skill, learn);
                 }
