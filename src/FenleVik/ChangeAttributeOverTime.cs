@@ -142,7 +142,7 @@ namespace FenleVik
         public override BlockReturn Run(BlockReturn param)
         {
 
-            if (attrib == null)
+            if (attrib == null || !cacheTarget)
             {
                 GetAttribute();
 
@@ -158,12 +158,12 @@ namespace FenleVik
             // 50 over 20 seconds.
             tw = DOVirtual.DelayedCall(time == null ? 1 : time.RunAndGetFloat(), () => 
                                 {
-                                    // Stops once the value reaches its maximum, so increasing
-                                    // stops at full; an InCombat local set to true also stops it.
+                                    // Stops once the value reaches its maximum when increasing or
+                                    // zero when decreasing; an InCombat local set to true also stops it.
                                     if (character == null 
                                         || character.actor == null
                                         || attrib == null
-                                        || attrib.ConsumableValue >= attrib.Value
+                                        || (val.RunAndGetFloat() < 0 ? attrib.ConsumableValue <= 0 : attrib.ConsumableValue >= attrib.Value)
                                         || character.actor.IsDead()
                                         || (owningBlox.LocalVariableDefined("InCombat") && (bool)owningBlox.GetLocalVarValue("InCombat"))
                                        )
@@ -178,9 +178,9 @@ namespace FenleVik
                                                                    influence == null ? null : influence.RunAndGetGameObject());
                                     } 
                                     
-                                    // Clearing the attribute makes the next Run look the target up
-                                    // again.
-                                    if (!cacheTarget)
+                                    // Clearing the attribute once the timer stops makes the next
+                                    // Run look the target up again.
+                                    if (!cacheTarget && tw == null)
                                     {
                                         attrib = null;
                                     }    
