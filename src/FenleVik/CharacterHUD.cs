@@ -72,6 +72,9 @@ namespace FenleVik
         /// </summary>
         private Actor actor;
         private ActorHandler hud;
+        private ActorHandler targetHandler;
+        private UnityAction<Targetable> onTargetSelectedAction;
+        private UnityAction<Targetable> onTargetClearedAction;
 
         public bool useTween = true;
         public float tweenSpeed = 1f;
@@ -113,7 +116,7 @@ namespace FenleVik
             hud = ActorHandler;
 
             // The death, restore and destroy listeners are added only when hideIfDead is set, and
-            // OnDestroy removes death and restore only under that same flag, so the two must keep
+            // OnDestroy removes them only under that same flag, so the two must keep
             // the same condition.
             if (hideIfDead)
             {
@@ -208,9 +211,10 @@ namespace FenleVik
 
         void SetupTarget()
         {
-            // These lambdas are anonymous and are never removed, so they stay on the current
-            // player's events after this HUD is destroyed.
-            ActorHandler.Current.onTargetSelected.AddListener((Targetable t) => {
+            // These listeners are kept in fields so OnDestroy can remove them from the current
+            // player's events.
+            targetHandler = ActorHandler.Current;
+            ActorHandler.Current.onTargetSelected.AddListener(onTargetSelectedAction = (Targetable t) => {
                 // Only a target carrying this HUD's own Actor toggles it; every other target is
                 // ignored.
                 Actor a = t.GetComponent<Actor>();
@@ -222,7 +226,7 @@ namespace FenleVik
                 }
             });
 
-            ActorHandler.Current.onTargetCleared.AddListener((Targetable t) => {
+            ActorHandler.Current.onTargetCleared.AddListener(onTargetClearedAction = (Targetable t) => {
                 Actor a = t.GetComponent<Actor>();
                 if (a == actor)
                 {
@@ -359,10 +363,21 @@ namespace FenleVik
 
         void OnDestroy()
         {
+            ActorHandler.onCurrent.RemoveListener(UpdateColor);
+            ActorHandler.onCurrent.RemoveListener(SetupTarget);
+            if (targetHandler != null)
+            {
+                targetHandler.onTargetSelected.RemoveListener(onTargetSelectedAction);
+                targetHandler.onTargetCleared.RemoveListener(onTargetClearedAction);
+            }
             if (hud != null)
             {
                 if (hideIfDead)
                 {
+                    if (hud.onDestroy != null)
+                    {
+                        hud.onDestroy.RemoveListener(DoDestroy);
+                    }
                     // Null checks here, since the handler's events may already be gone during
                     // teardown.
                     if (hud.onDeath != null)

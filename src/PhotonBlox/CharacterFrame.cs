@@ -26,6 +26,8 @@ namespace PhotonBlox
 		#endregion
 
 		CanvasGroup group;
+		PhotonCharacter targetOwner;
+		UnityEngine.Events.UnityAction<plyGame.Targetable> onTargetSelectedAction, onTargetClearedAction;
 
 		void Start()
 		{
@@ -94,7 +96,8 @@ namespace PhotonBlox
 				if (this.group)
 					this.group.alpha = 0;
 				
-				PhotonCharacter.Current.onTargetSelected.AddListener((plyGame.Targetable t)=>{
+				targetOwner = PhotonCharacter.Current;
+				PhotonCharacter.Current.onTargetSelected.AddListener(onTargetSelectedAction = (plyGame.Targetable t)=>{
 					PhotonCharacter ch = t.GetComponent<PhotonCharacter>();
 					if (ch != null)
 					{
@@ -105,7 +108,7 @@ namespace PhotonBlox
 					}
 				});
 
-				PhotonCharacter.Current.onTargetCleared.AddListener((plyGame.Targetable t)=>{
+				PhotonCharacter.Current.onTargetCleared.AddListener(onTargetClearedAction = (plyGame.Targetable t)=>{
 					// The frame is hidden even when the cleared target has no PhotonCharacter.
 					if (this.group)
 						this.group.alpha = 0;
@@ -122,6 +125,11 @@ namespace PhotonBlox
 		void OnDestroy()
 		{
 			PhotonCharacter.onCurrentCharacter.RemoveListener(SetupPlayer);
+			if (targetOwner != null)
+			{
+				targetOwner.onTargetSelected.RemoveListener(onTargetSelectedAction);
+				targetOwner.onTargetCleared.RemoveListener(onTargetClearedAction);
+			}
 		}
 
 		void OnLevelUp (int level)
