@@ -20,7 +20,7 @@ namespace FenleVik
 			}
 		}
 
-		[plyEvent("LorvaLin/Character", "On Out of Combat", Description = "This event is called when the actor leaves combat, about CombatTime seconds (the global variable; 30 when not defined) after it entered combat.")]
+		[plyEvent("LorvaLin/Character", "On Out of Combat", Description = "This event is called when the actor leaves combat, about CombatTime seconds (the global variable; 30 when not defined) after its last hit.")]
 		public class OnOutOfCombat : plyEvent
 		{
 			public override System.Type HandlerType()

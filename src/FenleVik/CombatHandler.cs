@@ -49,6 +49,11 @@ namespace FenleVik
 			}
 			
 			ch.onHPChanged.AddListener(OnHPChanged);
+			
+			if(inCombat)
+			{
+				StartCoroutine(OutOfCombat());
+			}
 		}
 		
 		void OnDisable()
@@ -59,6 +64,7 @@ namespace FenleVik
 			}
 			
 			ch.onHPChanged.RemoveListener(OnHPChanged);
+			StopAllCoroutines();
 		}
 		
 		private void OnHPChanged(ActorAttribute att)
@@ -69,13 +75,14 @@ namespace FenleVik
 			{
 				counter += Time.deltaTime;
 				
+				// Restarted on every accepted hit. Example: one hit at 60 fps adds about
+				// 0.017, which takes one 0.1 s step to drain, then timer seconds pass before
+				// combat ends.
+				StopAllCoroutines();
+				StartCoroutine(OutOfCombat());
+				
 				if(!inCombat)
 				{
-					// Started only on entering combat. Example: one hit at 60 fps adds about
-					// 0.017, which takes one 0.1 s step to drain, then timer seconds pass before
-					// combat ends.
-					StartCoroutine(OutOfCombat());
-				
 					RunEvents (combatEvents, 
 						new plyEventArg("attacker", att.lastInfluence));
 					

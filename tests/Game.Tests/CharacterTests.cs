@@ -582,5 +582,23 @@ namespace Game.Tests
 			Engine.Run(1f);
 			Assert.Equal(3, used.Count);
 		}
+
+		[Fact]
+		public void EachHitRestartsTheCombatTimeSoCombatEndsAfterTheLastHit()
+		{
+			GameObject orc;
+			GameObject hero = Fighters(out orc, Ev(new FenleVik.CombatEvents.OnCombat(), M("attacker")), Ev(new FenleVik.CombatEvents.OnOutOfCombat(), M()));
+			Engine.Step();
+			plyBlox bx = hero.GetComponent<plyBlox>();
+			ActorAttribute hp = hero.GetComponent<Actor>().actorClass.HP;
+			hp.SetConsumableValue(4, orc);
+			Engine.Run(1.5f);
+			hp.SetConsumableValue(3, orc);
+			Engine.Run(1.1f);
+			Assert.Equal(true, bx.GetLocalVarValue("InCombat"));
+			Engine.Run(1.2f);
+			Assert.Equal(false, bx.GetLocalVarValue("InCombat"));
+			Assert.Equal(new[] { "On Combat " + orc, "On Out of Combat" }, Mark.log);
+		}
 	}
 }
