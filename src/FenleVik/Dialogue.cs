@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DiaQ;
 using UnityEngine.Events;
+using System.Linq;
 
 namespace FenleVik
 {
@@ -87,9 +88,10 @@ namespace FenleVik
             {
                 targetName.text = actor.def.screenName;
                 targetName.gameObject.SetActive(!string.IsNullOrEmpty(actor.def.screenName));
-                // Uses the first sprite; a definition with no sprites throws here.
-                targetPortrait.sprite = actor.def.sprites[0];
-                targetPortrait.gameObject.SetActive(actor.def.sprites[0] != null);
+                // Uses the first sprite; a definition with no sprites hides the portrait.
+                var portrait = actor.def.sprites.FirstOrDefault();
+                targetPortrait.sprite = portrait;
+                targetPortrait.gameObject.SetActive(portrait != null);
             }
             UpdateDialogue();
         }
