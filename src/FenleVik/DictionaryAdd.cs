@@ -55,7 +55,7 @@ namespace FenleVik
         public plyValue_Block value;
 
         /// <summary>
-        /// The dictionary is resolved once and cached, so later runs ignore name or type changes.
+        /// A local dictionary is resolved once and cached; a temp dictionary is resolved on every run.
         /// </summary>
         System.Collections.Generic.Dictionary<string, object> dict;
 
@@ -75,7 +75,7 @@ namespace FenleVik
 
             string key = this.key == null ? null : this.key.RunAndGetString();
 
-            if (dict == null)
+            if (dict == null || type == Type.Temp)
             {
                 string desired = name == null ? null : name.RunAndGetString();
 
@@ -113,7 +113,7 @@ namespace FenleVik
                 }
             }
 
-            // Also reached when the cached temp dictionary belonged to an earlier event run.
+            // Also reached when an existing variable of that name is not a Dictionary.
             if (dict == null)
             {
                 Debug.LogError("Could not found Dictionary.");

@@ -52,8 +52,9 @@ namespace FenleVik
         public override BlockReturn Run(BlockReturn param)
         {
 
-            // Later runs do nothing, so this block never resets an existing dictionary.
-            if (hash == null)
+            // For a local, later runs do nothing, so an existing dictionary is never reset; a temp one
+            // is created on each run.
+            if (hash == null || type == Type.Temp)
             {
            
                 string desired = name == null ? null : name.RunAndGetString();
