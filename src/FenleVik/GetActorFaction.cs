@@ -49,6 +49,13 @@ namespace FenleVik
 				}
 			}
 
+			if (actor == null)
+			{
+				blockIsValid = false;
+				Log(LogType.Error, "The Target is invalid. Could not find any GameObject with an Actor component.");
+				return BlockReturn.Stop;
+			}
+
 			// An actor with no factions yields an empty string rather than failing; only the first
 			// faction is ever reported.
 			value = actor.factions.Count == 0 ? string.Empty : actor.factions[0].ToString();

@@ -30,9 +30,14 @@ namespace FenleVik
                 Log(LogType.Error, "Can't do this if the target object is undefined.");
                 return BlockReturn.Error;
             }
-			// Only the presence of an NPCController component is checked; a null GameObject from
-			// the target is not guarded.
-			value = target.RunAndGetGameObject().GetComponent<plyGame.NPCController>()!=null;
+			// Only the presence of an NPCController component is checked.
+			GameObject obj = target.RunAndGetGameObject();
+			if (obj == null)
+			{
+				Log(LogType.Error, "Can't do this if the target object is undefined.");
+				return BlockReturn.Error;
+			}
+			value = obj.GetComponent<plyGame.NPCController>()!=null;
 			return BlockReturn.OK;
         }
     }

@@ -32,7 +32,14 @@ namespace FenleVik
                 return BlockReturn.Error;
             }
 
-            PlayerThirdPersonController _controller = target.RunAndGetGameObject().GetComponent<PlayerThirdPersonController>();
+            GameObject obj = target.RunAndGetGameObject();
+            if (obj == null)
+            {
+                Log(LogType.Error, "Can't do this if the target object is undefined.");
+                return BlockReturn.Error;
+            }
+
+            PlayerThirdPersonController _controller = obj.GetComponent<PlayerThirdPersonController>();
 
             value = _controller == null ? false : _controller.IsRunning();
 
