@@ -44,7 +44,7 @@ namespace FenleVik
         void GetAttribute()
         {
             Actor a = null;
-            // If obj is null, a stays null and the GetAttribute call below runs on it.
+            // If obj is null, the block is marked invalid and the lookup stops.
             GameObject obj = (target == null) ? owningBlox.gameObject : target.RunAndGetGameObject();
             if (obj != null)
             {
@@ -55,6 +55,12 @@ namespace FenleVik
                     Log(LogType.Error, "The Target is invalid. Could not find any plyGame related Actor component on it.");
                     return;
                 }
+            }
+            else
+            {
+                blockIsValid = false;
+                Log(LogType.Error, "The Target is invalid. No object was found.");
+                return;
             }
 
 			// identType decides whether attribName is read as a screen name, ident or other key,
@@ -73,9 +79,10 @@ namespace FenleVik
             // A cached attribute is reused as is, and the lookup runs only when nothing is cached.
             if (attrib == null)
             {
+                blockIsValid = true;
                 GetAttribute();
-                // After a failed lookup, blockIsValid stays false, but the next run with attrib
-                // still null retries the lookup.
+                // After a failed lookup, the next run with attrib still null resets blockIsValid
+                // and retries the lookup.
                 if (!blockIsValid)
                 {
                     return BlockReturn.Error;

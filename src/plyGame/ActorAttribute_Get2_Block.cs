@@ -81,7 +81,8 @@ namespace plyGame
 
             if (attrib == null)
             {
-                GetAttribute();
+                blockIsValid = attribName != null;
+                if (blockIsValid) GetAttribute();
                 if (!blockIsValid) return BlockReturn.ERROR;
             }
 
