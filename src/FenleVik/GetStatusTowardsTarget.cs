@@ -76,11 +76,12 @@ namespace FenleVik
 			// and 2 Hostile.
 			value = (int)actor.HighestStatusToTarget(actor2);
 
-			// Only actor is cleared here, while actor2 stays cached across runs even when caching
-			// is off.
+			// Both actors are cleared here when caching is off, so they are looked up again on
+			// the next run.
 			if (!cacheTarget)
 			{
 				actor = null;
+				actor2 = null;
 			}
 			return BlockReturn.OK;
 		}
