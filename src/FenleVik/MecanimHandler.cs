@@ -23,9 +23,13 @@ namespace FenleVik
 		{
 			if(listener == null)
 			{
-				// An existing listener is reused. The handler field is assigned only when a new
-				// listener is added.
+				// An existing listener is reused when it has no handler or already serves this one;
+				// otherwise a further listener is added for this handler.
 				listener = base.GetComponentInChildren<Animator>().gameObject.GetComponent<MecanimEventListener> ();
+				if(listener != null && listener.handler == null)
+					listener.handler = this;
+				else if(listener != null && listener.handler != this)
+					listener = null;
 			}
 
 			if(listener == null)
