@@ -147,8 +147,6 @@ namespace FenleVik
 				minRotAngle = initRotation - limitedRotAngle;
 				maxRotAngle = initRotation + limitedRotAngle;
 			}
-
-			allowRotation = false;
 			
 
 			targetObject = targetCharacter.transform;
