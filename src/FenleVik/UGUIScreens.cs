@@ -268,10 +268,18 @@ namespace FenleVik
 		/// registered instance and move it to the front. Listeners get content either way.
 		/// </summary>
 		public static Screen Show (string id, bool hideOthers, params object[] content) {
-			// Runs before the lookup, so the requested screen is also hidden first if it was
-			// active.
+			// Runs before the lookup. The requested screen is left as it is, so it stays shown
+			// if it was active.
 			if (hideOthers) {
-				HideAll ();
+				foreach (KeyValuePair<string, Screen> other in new List<KeyValuePair<string, Screen>> (activeScreens)) {
+					if (other.Key != id) {
+						other.Value.Hide (0, false);
+					}
+				}
+
+				if (onHideAll != null) {
+					onHideAll.Invoke ();
+				}
 			}
 
 			if (!activeScreens.ContainsKey (id)) {

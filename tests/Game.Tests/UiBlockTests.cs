@@ -291,6 +291,29 @@ namespace Game.Tests
 			Assert.Equal(new[] { "On Hide All Screens", "On Show Screen Menu ", "On Hide All Screens", "On Show Screen Shop ", "On Show Screen Menu 7", "On Hide Screen Menu" }, Mark.log);
 		}
 
+		[Fact]
+		public void ShowingAVisibleScreenAgainWithHideOthersKeepsItShown()
+		{
+			Reset();
+			((System.Collections.IDictionary)typeof(FenleVik.Screen).GetField("activeScreens", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+			GameObject ui = null;
+			Play.Load(() =>
+			{
+				FenleVik.ScreenAsset asset = ScriptableObject.CreateInstance<FenleVik.ScreenAsset>();
+				asset.list.Add(new FenleVik.ScreenData { Name = "Menu", Object = Resources.CreatePrefab("MenuScreen").AddComponent<FenleVik.Screen>().gameObject });
+				Resources.Register("UGUIScreens", asset);
+				ui = new GameObject("UI");
+				ui.AddComponent<Canvas>();
+				ui.AddComponent<FenleVik.ShowScreenOnStart>().screenID = "Menu";
+				Add<FenleVik.ButtonShowScreen>(ui, "MenuButton").screenID = "Menu";
+			});
+			Engine.Run(1.1f);
+			ui.transform.Find("MenuButton").GetComponent<FenleVik.ButtonShowScreen>().OnPointerDown(null);
+			Engine.Run(1.1f);
+			Assert.NotNull(ui.transform.Find("Screen [Menu]"));
+			Assert.True(FenleVik.Screen.IsVisible("Menu"));
+		}
+
 		static string T(Transform root, string path) { return root.Find(path).GetComponent<Text>().text; }
 
 		[Fact]
