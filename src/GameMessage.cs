@@ -44,9 +44,11 @@ public class GameMessage : MonoBehaviour
 	{
 		if(messageQueue.Count > 0)
 		{
-			for (int i = 0, imax = messageQueue.Count; i < imax; i++) 
+			List<string> pending = new List<string>(messageQueue);
+			messageQueue.Clear ();
+			for (int i = 0, imax = pending.Count; i < imax; i++) 
 			{
-				Show (messageQueue[i]);
+				Show (pending[i]);
 				yield return new WaitForSeconds (delayBeforeHide + 2);
 			}
 		}
