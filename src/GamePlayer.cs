@@ -324,7 +324,7 @@ public class GamePlayer : MonoBehaviour
             accuracyMiss++;
         }
 
-        float dig = (float)accuracyMiss / (float)accuracyHit * 100f;
+        float dig = (float)accuracyMiss / (float)(accuracyHit + accuracyMiss) * 100f;
         accuracy = 100 - (int)dig;
 
         if (accuracy < 0)
@@ -419,6 +419,7 @@ public class GamePlayer : MonoBehaviour
         if (photonView.isMine)
         {
             ui.Find("DeBuffPanel/Poison").gameObject.SetActive(true);
+            StopCoroutine(poisonCoroutine);
             StartCoroutine(poisonCoroutine);
         }
 
@@ -515,7 +516,7 @@ public class GamePlayer : MonoBehaviour
 
         if (photonView.isMine)
         {
-            if (reward == 1)
+            if (reward == 1 || reward == 6)
             { GiveMoney(25); }
             else if (reward == 2)
             { HealHPWinner(); }

@@ -90,6 +90,19 @@ namespace Game.Tests
 			Assert.InRange(worn, 65f, 70f);
 		}
 
+		// A second poison restarts the tick rather than adding one: three ticks in three seconds.
+		[Fact]
+		public void PoisonAgainWhilePoisonedStillTicksOnceASecond()
+		{
+			GamePlayer p = Level();
+			Rpc(p, "SetPoison");
+			Rpc(p, "SetPoison");
+			Engine.Run(0.5f);
+			float before = p.hp;
+			Engine.Run(3);
+			Assert.Equal(before - 15, p.hp);
+		}
+
 		[Fact]
 		public void PickingUpAnItemFillsTheBagAndUsingItHeals()
 		{

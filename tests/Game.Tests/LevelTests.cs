@@ -205,6 +205,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OneHitAndOneMissMakeFiftyPercentAccuracy()
+		{
+			Start();
+			Ready(2.1f);
+			Play.Do("mouse Enemy1(Clone)", "wait 1.2", "mouse 0 0", "wait 3.5");
+			Assert.Equal(50, Player.accuracy);
+		}
+
+		[Fact]
 		public void TheHpRegenerationPerkHealsAtTheNextWave()
 		{
 			Start(1500);
