@@ -66,7 +66,7 @@ namespace Host
 		{
 			if (GameObject.Find("EventSystem") == null)
 				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			GameObject go = new GameObject(name);
+			GameObject go = new GameObject(name, typeof(RectTransform));
 			go.AddComponent<Canvas>();
 			return go;
 		}

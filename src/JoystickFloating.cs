@@ -24,7 +24,11 @@ public class JoystickFloating : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 		}
 
 		// The stick jumps to wherever the press lands.
-		targetRect.localPosition = eventData.position;
+		Vector2 localPoint;
+		if(RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)targetRect.parent, eventData.position, eventData.pressEventCamera, out localPoint))
+		{
+			targetRect.localPosition = localPoint;
+		}
 	}
 
 	public void OnPointerUp(PointerEventData eventData)

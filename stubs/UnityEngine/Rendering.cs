@@ -106,6 +106,16 @@ namespace UnityEngine
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 	}
 
+	public static class RectTransformUtility
+	{
+		// UI is laid out as an overlay canvas: a world point on it is the screen point in pixels.
+		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+		{
+			localPoint = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, 0));
+			return true;
+		}
+	}
+
 	public static class Gizmos
 	{
 		public static Color color = Color.white;

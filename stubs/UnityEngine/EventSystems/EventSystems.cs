@@ -45,6 +45,7 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position;
 		public bool dragging;
+		public Camera pressEventCamera;
 	}
 
 	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, BeginDrag, EndDrag }
