@@ -901,7 +901,7 @@ public class Level01WaveMaster : MonoBehaviour {
 			}else if(s >= 20 && s < 24){
 				GameObject monster = PhotonNetwork.InstantiateSceneObject ("Enemy22",spawnPoints[p].position, transform.rotation , 0 , null);
 			}else if(s >= 24 && s < 30){
-				GameObject monster = PhotonNetwork.InstantiateSceneObject ("Enemy21_1",spawnPoints[p].position, transform.rotation , 0 , null);
+				GameObject monster = PhotonNetwork.InstantiateSceneObject ("Enemy22_1",spawnPoints[p].position, transform.rotation , 0 , null);
 			}else if(s >= 30){
 				GameObject monster = PhotonNetwork.InstantiateSceneObject ("Enemy22",spawnPoints[p].position, transform.rotation , 0 , null);
 			}
@@ -1103,7 +1103,7 @@ public class Level01WaveMaster : MonoBehaviour {
 			}else if(s >= 24 && s < 30){
 				GameObject monster = PhotonNetwork.InstantiateSceneObject ("Enemy26",spawnPoints[p].position, transform.rotation , 0 , null);
 			}else if(s >= 30){
-				GameObject monster = PhotonNetwork.InstantiateSceneObject ("Enemy25_1",spawnPoints[p].position, transform.rotation , 0 , null);
+				GameObject monster = PhotonNetwork.InstantiateSceneObject ("Enemy26_1",spawnPoints[p].position, transform.rotation , 0 , null);
 			}
 
 			// Water 3 and 6, HP1 7, ShotgunAmmo 8, Dollar 10. All five need wave26 >= 11.
