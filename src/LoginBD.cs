@@ -156,6 +156,10 @@ public class LoginBD : Photon.MonoBehaviour
         string se = w.text;
 
         string[] divide = se.Split(new char[] { ',' });
+        if (divide.Length < 2)
+        {
+            divide = new string[] { se, string.Empty };
+        }
 
         Debug.LogWarning(divide[1]);
 
@@ -268,6 +272,9 @@ public class LoginBD : Photon.MonoBehaviour
         else
         {
             Debug.LogWarning(w.text);
+            informer.transform.Find("Button_Closed").gameObject.SetActive(true);
+            transform.GetComponent<MenuRoomSetting>().mainMenuStopPanel.SetActive(false);
+            preLoader.gameObject.SetActive(false);
         }
 
 

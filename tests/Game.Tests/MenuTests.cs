@@ -91,6 +91,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LogInWithServerDownCanBeClosed()
+		{
+			Play.Start("menu");
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+			Play.Do("type UI/AuthorizationPanel/InputLogin bob", "type UI/AuthorizationPanel/InputPassword pw", "click UI/AuthorizationPanel/Login");
+			Until(() => Active("UI/Informer/Button_Closed"));
+			Assert.False(Active("UI/Preloader") || Active("UI/MainMenuStopPanel"));
+		}
+
+		[Fact]
 		public void RegistrationRefusesTakenEmailAndUnmatchedPasswords()
 		{
 			Play.Start("menu");
