@@ -72,6 +72,19 @@ namespace PhotonBlox
 			DOTween.Kill(this.cooldown, false);
 			if (this.dc != null)
 				this.dc.Kill(false);
+			// A cooldown coroutine stopped by deactivation never finishes, so the slot is returned to its ready look.
+			DOTween.Kill(this.icon, false);
+			Color iconColor = this.icon.color;
+			iconColor.a = 1;
+			this.icon.color = iconColor;
+			this.button.interactable = true;
+			if (this.cooldownText != null)
+			{
+				DOTween.Kill(this.cooldownText, false);
+				this.cooldownText.text = string.Empty;
+			}
+			if (this.cooldown != null)
+				this.cooldown.fillAmount = 0;
 		}
 
 		void ExecuteAction ()
