@@ -513,6 +513,7 @@ namespace PhotonBlox
         private List<plyEvent> runEvents = new List<plyEvent>();
 
         private bool hasLanded = false;
+        private Coroutine landCheck;
 
         /// <summary>
         /// Subscribes to the controller in Start, so jump and run events can only fire after the
@@ -544,10 +545,10 @@ namespace PhotonBlox
         /// return value carries no data of its own.
         /// </summary>
         private object HandleJump(object sender, object[] args){
-            // Each jump starts a new CheckIfLanded coroutine, and none is stopped first. A second
-            // jump before landing leaves two coroutines waiting, so one landing can fire the land
-            // events twice.
-            StartCoroutine(CheckIfLanded());
+            // Each jump stops any CheckIfLanded coroutine still waiting and starts a new one, so
+            // one landing fires the land events once.
+            if(landCheck != null) StopCoroutine(landCheck);
+            landCheck = StartCoroutine(CheckIfLanded());
 
             // When the controller passes no arguments, jumpCount is reported as 0. When it does
             // pass them, args[0] must be a boxed int, or the unboxing cast throws before any jump
@@ -642,11 +643,15 @@ namespace PhotonBlox
 			private List<plyEvent> characterRestoreEvents = new List<plyEvent>();
 
 			/// <summary>
-			/// The listener is added to a static event and is never removed here. If this component
-			/// is destroyed, the static event still holds a reference to it.
+			/// The listener is added to a static event and is removed when this component is
+			/// destroyed.
 			/// </summary>
 			void Start(){
 				PhotonCharacter.onCurrentCharacter.AddListener(OnCharacter);
+			}
+
+			void OnDestroy(){
+				PhotonCharacter.onCurrentCharacter.RemoveListener(OnCharacter);
 			}
 
 			public override void StateChanged(){
