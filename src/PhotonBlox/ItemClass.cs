@@ -105,6 +105,7 @@ namespace PhotonBlox
 				var equippedItem 	= ev.GetTempVarValue(ITEM) as Item;
 				var equipOwner		= ev.GetTempVarValue(OWNER) as GameObject;
 				ChangeStats(equippedItem, equipOwner, false);
+				if(equippedItem == lastItem) lastItem = null;
 			}
 		}
 		
