@@ -19,6 +19,7 @@ namespace PhotonBlox
 			}
 
 			int viewID = PhotonNetwork.AllocateViewID();
+			value = viewID;
 
 			// AllBuffered makes the server store the RPC, so clients that join later also receive
 			// the id.
