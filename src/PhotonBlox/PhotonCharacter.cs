@@ -323,10 +323,12 @@ namespace PhotonBlox {
 
                 // disable the player input persistence
                 PlayerBaseController c = controller as PlayerBaseController;
+                if (c != null) {
                 c.canButtonSelActor = c.canButtonSelect = c.canButtonSelItem = c.canButtonSelObject = false;
                 c.canMouseSelActor = c.canMouseSelect = c.canMouseSelItem = c.canMouseSelObject = false;
                 c.itemSelectInteract = c.persistActionSlotBinds = false;
                 c.DisablePersistence();
+                }
 
                 // disable is player
                 actor.isPlayer = false;
@@ -340,7 +342,7 @@ namespace PhotonBlox {
                 gameObject.layer = 19;
 
                 // Rename remote objects count as clones for ID
-                name = REMOTE + (photonView == null || photonView.owner == null ? string.Empty : photonView.owner.NickName) + (photonView.owner.IsMasterClient ? MASTER : string.Empty);
+                name = REMOTE + (photonView == null || photonView.owner == null ? string.Empty : photonView.owner.NickName) + (photonView.owner != null && photonView.owner.IsMasterClient ? MASTER : string.Empty);
             }
             #endregion
 
@@ -628,6 +630,7 @@ namespace PhotonBlox {
             if (onInteractStopped != null) onInteractStopped.Invoke(target);
             if ((synchInteraction && useCrowdManager) || IsMine) {
                 currentInteract = string.Empty;
+                lastInteract = null;
                 if (useCrowdManager)
                     PhotonCrowdManager.Order(OrderType.Interact, id, new object[] { null });
                 else if (IsMine && photonView.viewID != 0)
@@ -749,7 +752,7 @@ namespace PhotonBlox {
                 photonView.RPC(ACTOR_D, PhotonTargets.Others, transform.position, transform.rotation);
                 PhotonNetwork.SendOutgoingCommands();
             }
-            if(onDeath != null && onDeath.GetPersistentEventCount() > 0)
+            if(onDeath != null)
                 onDeath.Invoke(this);
         }
 
@@ -779,8 +782,8 @@ namespace PhotonBlox {
         /// <param name="newMasterClient">New master client.</param>
         protected virtual void OnMasterClientSwitched(PhotonPlayer newMasterClient) {
             if (IsMine || (PhotonNetwork.offlineMode && controller.GetType() == typeof(plyGame.PlayerBaseController)))
-                name = PLAYER + (photonView == null || photonView.owner == null ? string.Empty : photonView.owner.NickName) + (photonView.owner.IsMasterClient ? MASTER : string.Empty);
-            else name = REMOTE + (photonView == null || photonView.owner == null ? string.Empty : photonView.owner.NickName) + (photonView.owner.IsMasterClient ? MASTER : string.Empty);
+                name = PLAYER + (photonView == null || photonView.owner == null ? string.Empty : photonView.owner.NickName) + (photonView.owner != null && photonView.owner.IsMasterClient ? MASTER : string.Empty);
+            else name = REMOTE + (photonView == null || photonView.owner == null ? string.Empty : photonView.owner.NickName) + (photonView.owner != null && photonView.owner.IsMasterClient ? MASTER : string.Empty);
             // update Masterclient components if any
             if(isNPC) {
                 for (int i = 0, j = localComponents.Count; i < j; i++)
