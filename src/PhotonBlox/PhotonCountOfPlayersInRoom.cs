@@ -14,7 +14,7 @@ namespace PhotonBlox
 
 		public override BlockReturn Run(BlockReturn param)
 		{
-		    value = PhotonNetwork.room.PlayerCount;
+		    value = PhotonNetwork.room != null ? PhotonNetwork.room.PlayerCount : 0;
 			
 		    return param;
 		}        

@@ -29,8 +29,8 @@ namespace PhotonBlox {
 				return BlockReturn.Error;
 			}
 				
-			// A null property table counts as false.
-			value = PhotonNetwork.room.CustomProperties == null ? false : PhotonNetwork.room.CustomProperties.ContainsKey (key);
+			// No room or a null property table counts as false.
+			value = PhotonNetwork.room == null || PhotonNetwork.room.CustomProperties == null ? false : PhotonNetwork.room.CustomProperties.ContainsKey (key);
 
 			return param;
 		}

@@ -95,7 +95,7 @@ namespace PhotonBlox{
 		}
 
 		public static bool HasSetStartTime(){
-			return PhotonNetwork.room.CustomProperties.ContainsKey(START_TIME);
+			return PhotonNetwork.room != null && PhotonNetwork.room.CustomProperties.ContainsKey(START_TIME);
 		}
 		//Photon methods
 
