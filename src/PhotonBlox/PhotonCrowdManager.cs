@@ -115,6 +115,7 @@ namespace PhotonBlox
         private void CleanUp()
         {
             spawnInfo.Clear();
+            spawnedItems.Clear();
             orders.Clear();
             spawned.Clear();
             syncOrders.Clear();
@@ -326,7 +327,7 @@ namespace PhotonBlox
 
                 if (orders.Count > 0)
                 {
-                    photonView.RPC(BULK_ORDER, player, orders);
+                    photonView.RPC(BULK_ORDER, PhotonTargets.Others, orders);
                     orders.Clear();
                 }
             }
