@@ -25,10 +25,9 @@ namespace PhotonBlox
 
 		public override BlockReturn Run (BlockReturn param)
 		{
-			// The view is resolved once and cached. An empty field uses the PhotonView of the
+			// The view is resolved on every run. An empty field uses the PhotonView of the
 			// owning blox.
-			if (pv == null)
-				pv = view == null ? PhotonView.Get(owningBlox) : view.RunAndGetSystemObject() as PhotonView;
+			pv = view == null ? PhotonView.Get(owningBlox) : view.RunAndGetSystemObject() as PhotonView;
 
 			// A missing view or a view without an owner is ignored, and the block still returns
 			// OK.

@@ -30,9 +30,12 @@ namespace PhotonBlox {
 				return BlockReturn.Error;
 			}
 
-			// The view is cached on the first run, so a later change of target is ignored.
-			if (pv == null) {
-				pv = PhotonView.Get (curtObj);
+			// The view is resolved on every run, so a later change of target is honoured.
+			pv = PhotonView.Get (curtObj);
+
+			if (pv == null || pv.owner == null) {
+				Debug.LogError ("Could not get an owned PhotonView from this gamObject");
+				return BlockReturn.Error;
 			}
 
 			if (pv.owner.TagObject == null) {
@@ -40,8 +43,8 @@ namespace PhotonBlox {
 				return BlockReturn.Error;
 			}
 
-			// Scene objects have no owner, so this dereference assumes the view belongs to a
-			// player.
+			// Scene objects have no owner, so they are rejected above and the view belongs to a
+			// player here.
 			value = (GameObject)pv.owner.TagObject;
 
 			return param;

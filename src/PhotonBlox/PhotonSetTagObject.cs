@@ -34,13 +34,14 @@ namespace PhotonBlox
 
         public override BlockReturn Run(BlockReturn param)
         {
-            // The view is resolved once and cached, so later changes to the view field are ignored
-            // after the first run.
-            if (pv == null)
+            // The view is resolved on every run, so a later change of the view field is honoured.
+            // A value that is not a PhotonView casts to null and is reported.
+            pv = (view == null) ? PhotonView.Get(owningBlox) : view.RunAndGetSystemObject() as PhotonView;
+
+            if (pv == null || pv.owner == null)
             {
-                // A value that is not a PhotonView casts to null, and the owner access below then
-                // throws.
-                pv = (view == null) ? PhotonView.Get(owningBlox) : view.RunAndGetSystemObject() as PhotonView;
+                Debug.LogError("Could not get an owned PhotonView");
+                return BlockReturn.Error;
             }
 
             // With no target set, the blox's own GameObject is used. Set Player later reads this
