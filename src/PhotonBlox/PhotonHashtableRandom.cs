@@ -38,8 +38,14 @@ namespace PhotonBlox {
 
 			// The values are copied into a list on every run so they can be indexed.
 			var values = hashtable.Values.ToList();
+			if(values.Count == 0) {
+
+				Debug.LogError("Hashtable " + hashname + " is empty on " + owningBlox, owningBlox.gameObject);
+				return BlockReturn.Error;
+
+			}
 			// The integer Range excludes its upper bound, so with 3 values the index is 0, 1 or 2;
-			// an empty hashtable throws here.
+			// an empty hashtable is reported above.
 			value = values[UnityEngine.Random.Range(0, values.Count)];
 			return param;
 
