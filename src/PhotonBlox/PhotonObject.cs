@@ -107,17 +107,15 @@ namespace PhotonBlox
 		protected virtual void OnDestroy()
 		{				
 			var item = GetComponent<Item>();
-			if(item != null)
+			if(item != null && owner == null)
 			{
-				if(owner != null) return;
-				
 				if(blox != null)
 					blox.onBloxEvent.RemoveAllListeners();
 				if(id != -1 && PhotonNetwork.inRoom)
 					PhotonCrowdManager.UnRegisterItem(id);				
 			}
 
-			if (PhotonNetwork.inRoom)
+			if (PhotonNetwork.inRoom && (item == null || owner == null))
 				PhotonCrowdManager.Remove(this);
 
 			if(instances.ContainsKey(prefabId.ToString()))
