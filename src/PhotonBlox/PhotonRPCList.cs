@@ -53,10 +53,10 @@ namespace PhotonBlox
 
             string rpcName = (method == null) ? null : method.RunAndGetString();
 
-            // The list name is evaluated unconditionally, so an unset parameters field fails here
-            // before any null check. A missing list leaves data null and the RPC is sent without
+            // The list name is evaluated only when the parameters field is set. An unset field or a
+            // missing list leaves data null and the RPC is sent without
             // arguments.
-            List<object> objs = owningBlox.GetList(parameters.RunAndGetString());
+            List<object> objs = (parameters == null) ? null : owningBlox.GetList(parameters.RunAndGetString());
             object[] data = null;
 
             if (objs != null)
