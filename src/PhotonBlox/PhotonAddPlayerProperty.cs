@@ -62,9 +62,8 @@ namespace PhotonBlox
 				return BlockReturn.Error;
 			}
 
-			// propValue is read with no null check. The empty label "0" is only a display value,
-			// not a default.
-			PhotonPlayerProps.AddInt(plr, name, propValue.RunAndGetInt(), webForward);
+			// An empty propValue adds its label's value, 0.
+			PhotonPlayerProps.AddInt(plr, name, propValue == null ? 0 : propValue.RunAndGetInt(), webForward);
 
             return BlockReturn.OK;
         }

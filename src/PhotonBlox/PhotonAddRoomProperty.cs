@@ -48,7 +48,7 @@ namespace PhotonBlox
 			ExitGames.Client.Photon.Hashtable hash = new ExitGames.Client.Photon.Hashtable();
 			// The cast is an unboxing, so an existing value stored as anything but int throws
 			// InvalidCastException.
-			hash[name] = (int)val + propValue.RunAndGetInt();
+			hash[name] = (int)val + (propValue == null ? 0 : propValue.RunAndGetInt());
 
 			// Only this one key is sent, so the other room properties are left unchanged.
 			PhotonNetwork.room.SetCustomProperties(hash);

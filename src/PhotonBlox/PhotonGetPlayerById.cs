@@ -15,7 +15,7 @@ namespace PhotonBlox
 		#region Run
 		public override BlockReturn Run(BlockReturn param)
 		{
-			value = PhotonPlayer.Find(id.RunAndGetInt());
+			value = PhotonPlayer.Find(id == null ? 0 : id.RunAndGetInt());
 			
 			return param;
 		}

@@ -61,9 +61,9 @@ namespace PhotonBlox
 
             if (PhotonNetwork.connectedAndReady)
             {
-                // ev is not null-checked here. Codes above 255 wrap around, so 256 becomes 0;
+                // An empty ev sends code 0. Codes above 255 wrap around, so 256 becomes 0;
                 // Photon allows only 0..199.
-                byte eventCode = (byte)ev.RunAndGetInt();
+                byte eventCode = ev == null ? (byte)0 : (byte)ev.RunAndGetInt();
                 PhotonNetwork.RaiseEvent(eventCode, parameter, reliable, sendOptions);
 
                 // The Hashtable is cleared only after RaiseEvent has run, so the event is sent

@@ -32,7 +32,7 @@ namespace PhotonBlox
             // later runs.
             if(npcId == -1)
             {
-                npcId = id.RunAndGetInt();
+                npcId = id == null ? 0 : id.RunAndGetInt();
             }
 
             // Only the last seen position is recorded here; nothing is sent from this block.
