@@ -26,12 +26,12 @@ namespace PhotonBlox
 
         public override BlockReturn Run(BlockReturn param)
         {
-            // With no target, the view is taken from owningBlox itself. photonView is not
+            // With no target, the view is taken from owningBlox itself. photonView is
             // null-checked before use.
             PhotonView photonView = view == null ? PhotonView.Get(owningBlox) : PhotonView.Get(view.RunAndGetGameObject());
 
             // No request is sent when this client already owns the view.
-            if (!photonView.owner.IsLocal)
+            if (photonView != null && (photonView.owner == null || !photonView.owner.IsLocal))
             {
                 photonView.RequestOwnership();
             }
