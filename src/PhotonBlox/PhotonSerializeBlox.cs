@@ -62,7 +62,7 @@ namespace PhotonBlox
                         object value = blox.GetLocalVarValue(varName);
 
                         // Only string, bool, float, int, Vector2 and Vector3 are written. A
-                        // variable of any other type writes nothing.
+                        // variable of any other type writes a null placeholder that the reader skips.
                         if (value is string)
                         {
                             stream.SendNext(value as string);
@@ -87,6 +87,10 @@ namespace PhotonBlox
                         {
                             stream.SendNext((Vector3)value);
                         }
+                        else
+                        {
+                            stream.SendNext(null);
+                        }
                     }
 
                 }
@@ -108,7 +112,10 @@ namespace PhotonBlox
 
                         object value = stream.ReceiveNext();
 
-                        blox.SetLocalVarValue(varName, value);
+                        if (value != null)
+                        {
+                            blox.SetLocalVarValue(varName, value);
+                        }
                     }
                 }
             }
