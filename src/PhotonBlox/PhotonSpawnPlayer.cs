@@ -197,9 +197,9 @@ namespace PhotonBlox
                         go = PhotonNetwork.Instantiate(PlayerManager.Instance.playerCharacters[charaToSpawn].characterPrefab.name, v, q, (byte)grp, array);
 
                         // make arty
-                        if (artToUse >= 0)
+                        if (artToUse >= 0 && artToUse < PlayerManager.Instance.playerCharacters[charaToSpawn].artPrefabs.Count)
 						{
-							// The art index is not checked against artPrefabs.Count here, unlike
+							// The art index is checked against artPrefabs.Count here, as
 							// in the default-character branch below.
 							if (PlayerManager.Instance.playerCharacters[charaToSpawn].artPrefabs[artToUse] != null)
 							{
@@ -208,7 +208,7 @@ namespace PhotonBlox
                                 GameObject art = (GameObject)Object.Instantiate(PlayerManager.Instance.playerCharacters[charaToSpawn].artPrefabs[artToUse], v, Quaternion.identity);
 								art.transform.parent = go.transform;
 								art.transform.localPosition = Vector3.zero;
-								art.transform.localEulerAngles = offset.RunAndGetVector3();
+								art.transform.localEulerAngles = offset != null ? offset.RunAndGetVector3() : Vector3.zero;
 							}
 							else
 							{
@@ -256,7 +256,7 @@ namespace PhotonBlox
                                     GameObject art = (GameObject)Object.Instantiate(PlayerManager.Instance.playerCharacters[PlayerManager.Instance.defaultCharaIdx].artPrefabs[PlayerManager.Instance.defaultCharaArtIdx], v, Quaternion.identity);
 									art.transform.parent = go.transform;
 									art.transform.localPosition = Vector3.zero;
-									art.transform.localEulerAngles = offset.RunAndGetVector3();
+									art.transform.localEulerAngles = offset != null ? offset.RunAndGetVector3() : Vector3.zero;
 								}
 								else
 								{
