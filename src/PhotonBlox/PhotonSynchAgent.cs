@@ -21,7 +21,7 @@ namespace PhotonBlox
 		// --[PRIVATE MEMBERS]------------
 		NavMeshAgent			agent = null;
 		/// <summary>
-		/// Starts at Vector3.zero, so a destination at the origin is never sent until it changes.
+		/// The destination most recently written to the stream.
 		/// </summary>
 		Vector3					lastDestination;
         CharacterControllerBase controller = null;
@@ -58,9 +58,8 @@ namespace PhotonBlox
 
 			if (stream.isWriting)
 			{
-				// The stream is written only when the destination changes, so on unchanged frames
-				// the reader gets nothing and ReceiveNext's result fails the Vector3 test.
-				if (lastDestination != agent.destination)
+				// The destination is written on every serialize, so the reader always has an item
+				// to read and the stream order stays aligned with other blocks.
 				{
 					stream.SendNext(agent.destination);
 
@@ -75,7 +74,7 @@ namespace PhotonBlox
 				{
                     // Dead actors are moved straight to the position, since a move request is not
                     // used for them.
-                    if (firstTime || actor.IsDead())
+                    if (firstTime || (actor != null && actor.IsDead()))
                     {
                         firstTime = false;
                         owningBlox.transform.position = (Vector3)v;
