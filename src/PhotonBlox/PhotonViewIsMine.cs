@@ -13,6 +13,7 @@ namespace PhotonBlox {
 
 		PhotonCharacter ch;
 		bool fetchedCharacter;
+		GameObject fetchedObj;
 
 		public override BlockReturn Run (BlockReturn param)
 		{
@@ -38,10 +39,11 @@ namespace PhotonBlox {
 				return BlockReturn.Error;
 			}
 
-			// The character lookup runs once and is cached, even when the result is null, so a
+			// The character lookup runs once per target and is cached, even when the result is null, so a
 			// component added later is never found.
-			if (!fetchedCharacter) {
+			if (!fetchedCharacter || fetchedObj != curtObj) {
 				ch = curtObj.GetComponent<PhotonCharacter> ();
+				fetchedObj = curtObj;
 
 				fetchedCharacter = true;
 			}
