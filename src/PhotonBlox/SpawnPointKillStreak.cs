@@ -101,6 +101,8 @@ namespace PhotonBlox
                 return;
             }
 
+            target.onKilledNPC.RemoveListener(OnKilledNPC);
+            target.onCleared.RemoveListener(OnCleared);
             target.onKilledNPC.AddListener(OnKilledNPC);
             target.onCleared.AddListener(OnCleared);
         }

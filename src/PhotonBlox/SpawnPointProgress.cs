@@ -92,6 +92,11 @@ namespace PhotonBlox
                 return;
             }
 
+            // Listeners left from an earlier join are removed first, so each is added once.
+            PhotonSpawnPoint current = target;
+            Clear();
+            target = current;
+
             // Spawning and spawned both refresh the display, so it updates at the start and at the
             // end of a group spawn.
             target.onSpawningGroup.AddListener(OnSpawnedGroup);
