@@ -59,7 +59,7 @@ public class AccountProvider : MonoBehaviour
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);
-        if (arr[1] == "ok")
+        if (arr.Length > 1 && arr[1] == "ok")
         {
         }
     }
@@ -78,7 +78,7 @@ public class AccountProvider : MonoBehaviour
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);
-        if (arr[1] == "ok")
+        if (arr.Length > 1 && arr[1] == "ok")
         {
         }
     }
@@ -104,7 +104,7 @@ public class AccountProvider : MonoBehaviour
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);
-        if (arr[1] == "ok")
+        if (arr.Length > 1 && arr[1] == "ok")
         {
         }
     }
@@ -126,7 +126,7 @@ public class AccountProvider : MonoBehaviour
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);
-        if (arr[1] == "ok")
+        if (arr.Length > 1 && arr[1] == "ok")
         {
         }
     }
@@ -142,7 +142,7 @@ public class AccountProvider : MonoBehaviour
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);
-        if (arr[1] == "ok")
+        if (arr.Length > 1 && arr[1] == "ok")
         {
             Debug.Log("Save leaderboard");
         }
@@ -161,7 +161,7 @@ public class AccountProvider : MonoBehaviour
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);
-        if (arr[1] == "ok")
+        if (arr.Length > 1 && arr[1] == "ok")
         {
         }
     }
@@ -178,7 +178,7 @@ public class AccountProvider : MonoBehaviour
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);
-        if (arr[1] == "ok")
+        if (arr.Length > 1 && arr[1] == "ok")
         {
         }
     }
@@ -204,7 +204,7 @@ public class AccountProvider : MonoBehaviour
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);
-        if (arr[1] == "ok")
+        if (arr.Length > 1 && arr[1] == "ok")
         {
         }
     }

@@ -223,7 +223,7 @@ public class MainMenuCustomization : MonoBehaviour
         string[] divide = w.text.Split(new char[] { ',' });
 
         // если выполнение прошло без ошибок
-        if (divide[1] == "ok")
+        if (divide.Length > 1 && divide[1] == "ok")
         {
             Debug.Log(data + " ok!");
 

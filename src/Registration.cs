@@ -109,6 +109,11 @@ public class Registration : MonoBehaviour
 
 		string returnText = www.text;
 		string[] divText = returnText.Split(',');
+		if (divText.Length < 2)
+		{
+			divText = new string[] { returnText, string.Empty };
+			informer.transform.Find("Button").gameObject.SetActive(true);
+		}
 		print(divText[0]);
 
 		if (divText[1] == "Successful register.")

@@ -113,6 +113,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RegistrationWithServerDownCanBeRetried()
+		{
+			string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+			Play.Start("menu");
+			Play.Do("click UI/AuthorizationPanel/Registration");
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+			Register("bob", "bob@mail");
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
+			Assert.Equal("Registration completed successfully!", Register("bob", "bob@mail"));
+			Assert.Single(server.Data.accounts);
+		}
+
+		[Fact]
 		public void LogOutThenLogInAgain()
 		{
 			LogIn(0);
