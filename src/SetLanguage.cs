@@ -34,9 +34,10 @@ public class SetLanguage : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// OnEnable runs before Start, so text must already be assigned here or this throws.
+	/// OnEnable runs before Start, so text is taken from this object's own Text component if not yet assigned.
 	/// </summary>
 	void OnEnable(){
+		if(text == null) text = gameObject.transform.GetComponent<UnityEngine.UI.Text>();
 		if(language.language==LanguageEngine.Language.russian){
 			text.text = russian;
 		} else if(language.language==LanguageEngine.Language.english){
