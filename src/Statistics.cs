@@ -61,8 +61,8 @@ public class Statistics : MonoBehaviour
 
         if (newMasterClient == false)
         {
-            // The first open builds one row per player; later opens only rewrite the values in the
-            // rows already built.
+            // The first open builds one row per player; later opens rewrite the rows already built,
+            // or rebuild them all when the player count has changed.
             if (firstOpen == false)
             {
                 // The stat area height is 70 units per player, for example 4 players give a height
@@ -99,12 +99,17 @@ public class Statistics : MonoBehaviour
                 }
                 firstOpen = true;
             }
+            else if (playersStatParent.childCount != playerParent.transform.childCount)
+            {
+                newMasterClient = true;
+                ShowStatistics();
+            }
             else
             {
-                // This refresh assumes the player count has not grown since the rows were built;
-                // an extra player has no row at that index.
+                // This refresh runs only when there is one row for each player at the same index.
                 for (int i = 0; i < playerParent.transform.childCount; i++)
                 {
+                    playersStatParent.GetChild(i).Find("Name").GetComponent<Text>().text = playerParent.transform.GetChild(i).GetComponent<PhotonView>().owner.NickName;
                     playersStatParent.GetChild(i).Find("Kill").GetComponent<Text>().text = playerParent.transform.GetChild(i).GetComponent<GamePlayer>().kill.ToString();
                     playersStatParent.GetChild(i).transform.Find("Accuracy").GetComponent<Text>().text = playerParent.transform.GetChild(i).GetComponent<GamePlayer>().accuracy + "%";
                     playersStatParent.GetChild(i).transform.Find("Damage").GetComponent<Text>().text = playerParent.transform.GetChild(i).GetComponent<GamePlayer>().getDamage.ToString();

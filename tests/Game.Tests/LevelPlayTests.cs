@@ -308,6 +308,19 @@ namespace Game.Tests
 			Assert.Equal("Game time: 1:02:05", Play.Do("show _UI_/Statistics/GameTime"));
 		}
 
+		// A player who joins between two opens gets a row: the rows are rebuilt, one per character.
+		[Fact]
+		public void StatisticsRebuildTheRowsWhenAPlayerJoinsBetweenOpens()
+		{
+			Level();
+			Play.Do("click _UI_/MiniMenu/ButtonStatistics");
+			PhotonNetwork.Instantiate("Player", Vector3.zero, Quaternion.identity, 0);
+			Engine.Run(0.5f);
+			Play.Do("click _UI_/MiniMenu/ButtonStatistics", "wait 0.1");
+			Assert.Equal(2, GameObject.Find("[Photon Characters]").transform.childCount);
+			Assert.Equal(2, Ui("Statistics/Stat").transform.childCount);
+		}
+
 		[Fact]
 		public void WaveMusicFadesInAndWaitingMusicReturns()
 		{
