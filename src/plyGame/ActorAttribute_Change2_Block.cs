@@ -70,6 +70,12 @@ namespace plyGame
                     return;
                 }
             }
+            else
+            {
+                blockIsValid = false;
+                Log(LogType.Error, "The Target is invalid. No GameObject was found.");
+                return;
+            }
 
             string aName = attribName.RunAndGetString();
             attrib = actor.actorClass.GetAttribute(aName, identType);
