@@ -51,6 +51,12 @@ namespace plyGame
                 }
             }
 
+            if (actor == null)
+            {
+                Log(LogType.Error, "The Target is invalid. No GameObject was returned.");
+                return BlockReturn.ERROR;
+            }
+
             int tmp = actor.actorClass.attributes.Count;
 
             value = tmp;
