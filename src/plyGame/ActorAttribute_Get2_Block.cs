@@ -64,6 +64,12 @@ namespace plyGame
                     return;
                 }
             }
+            else
+            {
+                blockIsValid = false;
+                Log(LogType.Error, "The Target is invalid. No GameObject was found.");
+                return;
+            }
 
             string aName = attribName.RunAndGetString();
             attrib = actor.actorClass.GetAttribute(aName, identType);
