@@ -19,7 +19,7 @@ namespace plyGame
 		public String_Value stateName;
 		[plyBlockField("in", ShowName=true, ShowValue=true, EmptyValueName="-self-", SubName="Target - GameObject", Description="The GameObject that has an Animator component on it.")]
 		public GameObject_Value target;
-		[plyBlockField("on layer", ShowName=true, ShowValue=true, EmptyValueName="-1", SubName="Layer - Integer", Description="The layer where the state is.")]
+		[plyBlockField("on layer", ShowName=true, ShowValue=true, EmptyValueName="0", SubName="Layer - Integer", Description="The layer where the state is.")]
 		public Int_Value layer;
 		
 		[plyBlockField("Cache Target", Description="Tell plyBlox whether it may cache a reference to the Target Object, if you know it will not change, improving performance a little. This is done either way when the target is -self-")]
@@ -53,8 +53,8 @@ namespace plyGame
 				}
 			}
 			
-			// An unset layer field passes -1 on to GetCurrentAnimatorStateInfo.
-			int lay = layer == null ? (-1) : layer.RunAndGetInt();
+			// An unset layer field uses the base layer (0).
+			int lay = layer == null ? 0 : layer.RunAndGetInt();
 			// IsName matches either the bare state name or the layer-qualified path. Only the
 			// current state is checked, not a state being transitioned into.
 			value = ani.GetCurrentAnimatorStateInfo(lay).IsName(stateName.RunAndGetString());
