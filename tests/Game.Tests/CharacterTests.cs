@@ -1,4 +1,4 @@
-// Jobs J40-J43, J45-J48, J53, J55: networked characters, NPC spawn points, crowd, equipment, pickup/chat/loot, HUDs, actor blocks,
+// Networked characters, NPC spawn points, crowd, equipment, pickup/chat/loot, HUDs, actor blocks,
 // character select and the top-down camera, set up in code as a scene and a blox graph would set them up.
 using System.Collections.Generic;
 using System.Reflection;

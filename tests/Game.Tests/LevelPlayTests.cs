@@ -1,4 +1,4 @@
-// Level play (issue 5, J17-J26): debuffs, items, skills, enemy AI and awards, statistics, music, day/night, joystick.
+// Level play: debuffs, items, skills, enemy AI and awards, statistics, music, day/night, joystick.
 using System.Linq;
 using plyGame;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 5's jobs, through the host's level scene: ready, waves, wave end and victory; the shop and its upgrades;
+// The level, through the host's level scene: ready, waves, wave end and victory; the shop and its upgrades;
 // firing, switching and reloading; player damage, death, extra life and the spectator camera.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Menu and account jobs (J1-J7, J9) played through the host's menu scene against the game server stand-in.
+// The menu and the account, played through the host's menu scene against the game server stand-in.
 using System;
 using System.IO;
 using System.Net;

@@ -1,4 +1,4 @@
-// Issue 2's jobs: language pick and switch, loading tip, mixer sliders, messages and fades, footsteps,
+// Language pick and switch, loading tip, mixer sliders, messages and fades, footsteps,
 // edge arrow, chat focus, the TMP shake and the DOTween demos.
 using DG.Tweening;
 using TMPro;

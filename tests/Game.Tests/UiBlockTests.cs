@@ -1,4 +1,4 @@
-// Jobs J44, J49-J52, J54: Photon UI panels, dictionary/general blocks, uGUI screens, DiaQ dialogue and quests, event handlers; scenes and graphs set up in code.
+// Photon UI panels, dictionary/general blocks, uGUI screens, DiaQ dialogue and quests, event handlers; scenes and graphs set up in code.
 using System.Collections.Generic;
 using plyBloxKit;
 using plyGame;
