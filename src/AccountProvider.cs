@@ -116,13 +116,13 @@ public class AccountProvider : MonoBehaviour
     {
         StartCoroutine(BD_SetToLeaderBoard("SetToLeaderboard", count));
     }
-    IEnumerator BD_SetGameKill(string method, int time)
+    IEnumerator BD_SetGameKill(string method, int count)
     {
         WWWForm form = new WWWForm();
         form.AddField("login", NickName);
         form.AddField("pass", Password);
         form.AddField("method", method);
-        form.AddField("data", time);
+        form.AddField("data", count);
         WWW w = new WWW(php, form);
         yield return w;
         string[] arr = w.text.Split(","[0]);

@@ -22,10 +22,7 @@ public class BuyExtraLife : MonoBehaviour
     GameObject mainPlayer;
     GamePlayer player;
 
-    /// <summary>
-    /// Despite its name, this label shows the credit (gem) balance, not cash.
-    /// </summary>
-    Text moneyText;
+    Text jemText;
 
 
     // Use this for initialization
@@ -38,7 +35,7 @@ public class BuyExtraLife : MonoBehaviour
         }
         player = mainPlayer.GetComponent<GamePlayer>();
         // Resolves the credit label under Shop/BackCredit.
-        moneyText = GameObject.Find("_UI_").transform.Find("Shop/BackCredit/CountJem").GetComponent<Text>();
+        jemText = GameObject.Find("_UI_").transform.Find("Shop/BackCredit/CountJem").GetComponent<Text>();
     }
 
     /// <summary>
@@ -92,6 +89,6 @@ public class BuyExtraLife : MonoBehaviour
             GameObject.Find("_ENGINE_").transform.Find("buy").GetComponent<AudioSource>().Play();
         }
         // Shows the credit balance after any deduction.
-        moneyText.text = AccountProvider.Data.credit.ToString();
+        jemText.text = AccountProvider.Data.credit.ToString();
     }
 }

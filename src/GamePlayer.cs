@@ -651,17 +651,17 @@ public class GamePlayer : MonoBehaviour
     [PunRPC]
     public void UseApple()
     {
-        float banana_hp = (maxHp * 5) / 100;
-        float banana_mp = (maxMp * 25) / 100;
+        float appleHp = (maxHp * 5) / 100;
+        float appleMp = (maxMp * 25) / 100;
         if (hp < maxHp)
         {
-            hp += (int)banana_hp;
+            hp += (int)appleHp;
             if (hp > maxHp)
                 hp = maxHp;
         }
         if (mp < maxMp)
         {
-            mp += (int)banana_mp;
+            mp += (int)appleMp;
             if (mp > maxMp)
                 mp = maxMp;
         }
@@ -701,11 +701,11 @@ public class GamePlayer : MonoBehaviour
         dmg.GetComponent<Text>().color = Color.magenta;
         if (PlayerPrefs.GetString("Language", "English") == "Russian")
         {
-            dmg.GetComponent<Text>().text = "Яблоко - HP +" + (int)banana_hp + " | MP +" + (int)banana_mp;
+            dmg.GetComponent<Text>().text = "Яблоко - HP +" + (int)appleHp + " | MP +" + (int)appleMp;
         }
         else if (PlayerPrefs.GetString("Language", "English") == "English")
         {
-            dmg.GetComponent<Text>().text = "Apple - HP +" + (int)banana_hp + " | MP +" + (int)banana_mp;
+            dmg.GetComponent<Text>().text = "Apple - HP +" + (int)appleHp + " | MP +" + (int)appleMp;
         }
     }
 
