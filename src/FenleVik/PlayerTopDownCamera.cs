@@ -95,7 +95,7 @@ namespace FenleVik
 		float fieldOfViewRadius;
 		float characterRadius;
 
-		float yRot, xRot, yRotSmooth, xRotSmooth, xVelocity, yVelocity;
+		float yRot, xRot, yRotSmooth, xRotSmooth, yRotVelocity, xRotVelocity;
 		float minRotAngle, maxRotAngle;
 
 		protected void Reset ()
@@ -349,14 +349,14 @@ namespace FenleVik
 
 				// The yaw clamp applies only to the target angle. The smoothed angle approaches it
 				// without overshooting the limits.
-				yRotSmooth = Mathf.SmoothDamp (yRotSmooth, yRot, ref xVelocity, rotationDamping);
+				yRotSmooth = Mathf.SmoothDamp (yRotSmooth, yRot, ref yRotVelocity, rotationDamping);
 			}
 
 			if (allowTilting)
 			{
 				xRot = Mathf.Clamp (xRot, minTiltAngle, maxTiltAngle);
 
-				xRotSmooth = Mathf.SmoothDamp (xRotSmooth, xRot, ref yVelocity, tiltDamping);
+				xRotSmooth = Mathf.SmoothDamp (xRotSmooth, xRot, ref xRotVelocity, tiltDamping);
 			}
 
 
@@ -386,7 +386,7 @@ namespace FenleVik
 		/// </summary>
 		bool GamepadUpdate ()
 		{
-			bool rot = false;
+			bool moved = false;
 
 
 			if (allowRotation && plyInput.IsActive (Key_GamepadRotate))
@@ -396,7 +396,7 @@ namespace FenleVik
 				if (hAxis <= -rotationThreshold || hAxis >= rotationThreshold)
 				{					
 					yRot += hAxis * rotationSpeed * gamepadRotateMulti;
-					rot = true;
+					moved = true;
 				}
 			}
 			
@@ -407,12 +407,12 @@ namespace FenleVik
 				if (vAxis <= -rotationThreshold || vAxis >= rotationThreshold)
 				{
 					xRot += vAxis * tiltSpeed * gamepadRotateMulti;
-					rot = true;
+					moved = true;
 				}
 			}
 
 
-			return rot;
+			return moved;
 		} // GamepadUpdate ()
 
 

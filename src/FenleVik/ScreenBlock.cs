@@ -19,7 +19,7 @@ namespace FenleVik
         [plyBlockField("Cache target",
             Description = "Tell plyBlox if it can cache a reference to the Event, if you know it will not change, improving performance a little. This is done either way when the skill was selected from a list.")]
         public bool cacheTarget;
-        ScreenData raiseEvent;
+        ScreenData screen;
         [plyBlockField("Screen Data", CustomValueStyle = "plyBlox_BoldLabel")]
 		public ScreenData skillNfo      = new ScreenData();
 
@@ -48,13 +48,13 @@ namespace FenleVik
 		{
 			// While cached, the screen is resolved only once, and later edits to the ident string
 			// are not seen.
-			if (raiseEvent==null)
+			if (screen==null)
 			{
 				if (ident!=null)
 				{
 					// use the hardcoaded string that was entered into a field
-					raiseEvent = ScreenAsset.Get(ident.RunAndGetString());
-					if (raiseEvent==null)
+					screen = ScreenAsset.Get(ident.RunAndGetString());
+					if (screen==null)
 				{
 						// ident is run a second time just for the message, so a changing string
 						// block may log a different name than the one looked up.
@@ -71,8 +71,8 @@ namespace FenleVik
 					}
 					
 					// use the name that is definned in the selection
-					raiseEvent = ScreenAsset.Get(skillNfo.Name);
-					if (raiseEvent==null)
+					screen = ScreenAsset.Get(skillNfo.Name);
+					if (screen==null)
 					{
 						Log(LogType.Error, "The Screen "+skillNfo.Name+" does not seem to be defined any longer.");
 						return BlockReturn.Error;
@@ -82,11 +82,11 @@ namespace FenleVik
 			
 			// Only the screen's Name is returned, which serves as a reference another block can
 			// resolve.
-			value = raiseEvent.Name;
+			value = screen.Name;
 				
 			if (!cacheTarget)
 			{
-				raiseEvent = null;
+				screen = null;
 			}
 			return BlockReturn.OK;
 		}

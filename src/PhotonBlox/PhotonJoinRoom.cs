@@ -27,11 +27,11 @@ namespace PhotonBlox
         {
             if (PhotonNetwork.connectedAndReady)
             {
-                string aa = name == null ? null : name.RunAndGetString();
-                PhotonNetwork.JoinRoom(aa);
+                string roomName = name == null ? null : name.RunAndGetString();
+                PhotonNetwork.JoinRoom(roomName);
                 // The "joining" message is sent after JoinRoom with the room name as its only
                 // argument; a null name is passed through as is.
-                PhotonEventHandler.SendMonoMessage("OnJoiningRoom", new object[] { aa });
+                PhotonEventHandler.SendMonoMessage("OnJoiningRoom", new object[] { roomName });
             }
             return BlockReturn.Continue;
         }

@@ -355,16 +355,16 @@ namespace PhotonBlox
 		}
 		
 		[PunRPC]
-		protected override void XPChange(int level)
+		protected override void XPChange(int xp)
 		{
-			base.XPChange(level);
+			base.XPChange(xp);
 		}
 
 		[PunRPC]
 		public override void CharacterSync(
 				bool smootMove,
 				Vector3 position, 
-		        Quaternion euler, 
+		        Quaternion rotation, 
 		        Hashtable attributes,
 		        int level,
 		        string factionData,
@@ -377,7 +377,7 @@ namespace PhotonBlox
                 Vector3 agentDestination)
 		{
 			Debug.Log("Enemy Sync");
-			base.CharacterSync(smootMove, position, euler, attributes, level, factionData, isDead, moveSpeed, turnSpeed, lastHpInfluence, target, interact, agentDestination);
+			base.CharacterSync(smootMove, position, rotation, attributes, level, factionData, isDead, moveSpeed, turnSpeed, lastHpInfluence, target, interact, agentDestination);
 		}
 	}
 }

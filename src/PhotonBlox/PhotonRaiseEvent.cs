@@ -71,9 +71,9 @@ namespace PhotonBlox
                 // send.
                 if (clearHash == true)
                 {
-                    ExitGames.Client.Photon.Hashtable asd = parameter as ExitGames.Client.Photon.Hashtable;
-                    if (asd != null)
-                        asd.Clear();
+                    ExitGames.Client.Photon.Hashtable hash = parameter as ExitGames.Client.Photon.Hashtable;
+                    if (hash != null)
+                        hash.Clear();
                 }
             }
             else
