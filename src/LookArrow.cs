@@ -57,24 +57,21 @@ public class LookArrow : MonoBehaviour
             x = -screenX + width;
             float ratio = (angle + 45) / (-90);
             y = Mathf.Lerp(screenY, -screenY, ratio);
-            float tempOffsetX = Mathf.Lerp(-height, height, ratio);
-            y += tempOffsetX;
+            y += Mathf.Lerp(-height, height, ratio);
         }
         else if (angle < 45)
         {
             y = screenY - height;
             float ratio = (angle + 45) / 90;
             x = Mathf.Lerp(-screenX, screenX, ratio);
-            float tempOffsetY = Mathf.Lerp(width, -width, ratio);
-            x += tempOffsetY;
+            x += Mathf.Lerp(width, -width, ratio);
         }
         else
         {
             x = screenX - width;
             float ratio = (angle - 45) / 90;
             y = Mathf.Lerp(screenY, -screenY, ratio);
-            float tempOffsetX = Mathf.Lerp(-height, height, ratio);
-            y += tempOffsetX;
+            y += Mathf.Lerp(-height, height, ratio);
         }
 
         rt.anchoredPosition = new Vector3(x, y, 0);
