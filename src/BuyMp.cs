@@ -276,8 +276,7 @@ public class BuyMp : MonoBehaviour
                 transform.GetChild(0).gameObject.SetActive(false);
                 transform.GetChild(1).gameObject.SetActive(true);
 
-                Image icon = GetComponent<Image>();
-                icon.color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
+                GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
                     GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-5000$";
                     informers.transform.position = transform.position;

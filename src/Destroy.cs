@@ -74,9 +74,7 @@ public class VibrationBlock : plyBlock
     public override BlockReturn Run(BlockReturn param)
     {
         // Each run finds the vibra component on _ENGINE_ by name instead of going through Plugin.
-        GameObject _engine = GameObject.Find("_ENGINE_").gameObject;
-
-        _engine.GetComponent<vibra>().Vibrat(times.RunAndGetInt());
+        GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibrat(times.RunAndGetInt());
 
         return param;
     }

@@ -1696,9 +1696,7 @@ public class GamePlayer : MonoBehaviour
                 {
                     if (killBd != kill)
                     {
-                        int result = kill - killBd;
-
-                        AccountProvider.Data.SetKillCount(result);
+                        AccountProvider.Data.SetKillCount(kill - killBd);
                         killBd = kill;
                     }
                 }
@@ -1706,9 +1704,7 @@ public class GamePlayer : MonoBehaviour
                 {
                     if (killScore != killScoreSave)
                     {
-                        int result = killScore - 1314;
-
-                        AccountProvider.Data.SetKillToLeaderboard(result);
+                        AccountProvider.Data.SetKillToLeaderboard(killScore - 1314);
                         killScoreSave = killScore;
                     }
                 }

@@ -216,8 +216,7 @@ public class QuestList : MonoBehaviour {
             go.name = "Objective" + (i + 1);
             go.transform.SetParent(objectiveParent, false);
 
-            Text txt = go.transform.Find("Name").GetComponent<Text>();
-            txt.text = objectiveName;
+            go.transform.Find("Name").GetComponent<Text>().text = objectiveName;
         }
 
         // Rewards
