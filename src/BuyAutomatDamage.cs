@@ -65,7 +65,7 @@ public class BuyAutomatDamage : MonoBehaviour
                 priceText.text = "950 $";
 
                 // Spawns a floating "-amount" popup at the button's position to show the charge.
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-500$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -79,7 +79,7 @@ public class BuyAutomatDamage : MonoBehaviour
                 weapon.automatDamage += 3;
                 priceText.text = "1800 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-950$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -93,7 +93,7 @@ public class BuyAutomatDamage : MonoBehaviour
                 weapon.automatDamage += 4;
                 priceText.text = "2800 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-1800$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -107,7 +107,7 @@ public class BuyAutomatDamage : MonoBehaviour
                 weapon.automatDamage += 5;
                 priceText.text = "3500 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-2800$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -121,7 +121,7 @@ public class BuyAutomatDamage : MonoBehaviour
                 weapon.automatDamage += 4;
                 priceText.text = "5000 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-3500$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -139,7 +139,7 @@ public class BuyAutomatDamage : MonoBehaviour
                 transform.GetChild(1).gameObject.SetActive(true);
                 GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-5000$";
                 Informer.transform.position = transform.position;
 

@@ -58,7 +58,7 @@ public class BuyAutomatDelay : MonoBehaviour
                 weapon.automatDelay = 0.2f;
                 priceText.text = "2500 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-1000$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -75,7 +75,7 @@ public class BuyAutomatDelay : MonoBehaviour
                 transform.GetChild(1).gameObject.SetActive(true);
                 GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-2500$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();

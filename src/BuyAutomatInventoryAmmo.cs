@@ -70,7 +70,7 @@ public class BuyAutomatInventoryAmmo : MonoBehaviour
             }
             statusTextShop.text = weapon.automatInventoryAmmo.ToString();
 
-            var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+            var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
             Informer.transform.GetChild(0).GetComponent<Text>().text = "-300$";
             Informer.transform.position = transform.position;
             vibra.Plugin.Vibraton();
@@ -95,7 +95,7 @@ public class BuyAutomatInventoryAmmo : MonoBehaviour
             }
             statusTextShop.text = weapon.automatInventoryAmmo.ToString();
 
-            var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+            var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
             Informer.transform.GetChild(0).GetComponent<Text>().text = "-15";
             Informer.transform.position = transform.position;
             vibra.Plugin.Vibraton();

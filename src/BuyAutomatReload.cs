@@ -62,7 +62,7 @@ public class BuyAutomatReload : MonoBehaviour
                 // price means editing both places.
                 priceText.text = "650 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-350$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -77,7 +77,7 @@ public class BuyAutomatReload : MonoBehaviour
                 weapon.automatReload = 1.3f;
                 priceText.text = "1000 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-650$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -92,7 +92,7 @@ public class BuyAutomatReload : MonoBehaviour
                 weapon.automatReload = 1.2f;
                 priceText.text = "1350 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-1000$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -107,7 +107,7 @@ public class BuyAutomatReload : MonoBehaviour
                 weapon.automatReload = 1.1f;
                 priceText.text = "1700 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-1350$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -122,7 +122,7 @@ public class BuyAutomatReload : MonoBehaviour
                 weapon.automatReload = 1f;
                 priceText.text = "2000 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-1700$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -137,7 +137,7 @@ public class BuyAutomatReload : MonoBehaviour
                 weapon.automatReload = 0.9f;
                 priceText.text = "2350 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-2000$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -152,7 +152,7 @@ public class BuyAutomatReload : MonoBehaviour
                 weapon.automatReload = 0.8f;
                 priceText.text = "2700 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-2350$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -167,7 +167,7 @@ public class BuyAutomatReload : MonoBehaviour
                 weapon.automatReload = 0.7f;
                 priceText.text = "3000 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-2700$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -185,7 +185,7 @@ public class BuyAutomatReload : MonoBehaviour
                 GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
                 GetComponent<Button>().interactable = false;
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-3000$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();

@@ -59,7 +59,7 @@ public class BuyBag : MonoBehaviour
                 playerInventory.currSlots++;
                 priceText.text = "250 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-100$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -74,7 +74,7 @@ public class BuyBag : MonoBehaviour
                 playerInventory.currSlots++;
                 priceText.text = "600 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-250$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -89,7 +89,7 @@ public class BuyBag : MonoBehaviour
                 playerInventory.currSlots++;
                 priceText.text = "1500 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-600$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -104,7 +104,7 @@ public class BuyBag : MonoBehaviour
                 playerInventory.currSlots++;
                 priceText.text = "3500 $";
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-1500$";
                 Informer.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -121,7 +121,7 @@ public class BuyBag : MonoBehaviour
                 transform.GetChild(1).gameObject.SetActive(true);
                 GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
 
-                var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+                var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
                 Informer.transform.GetChild(0).GetComponent<Text>().text = "-3500$";
                 Informer.transform.position = transform.position;
 

@@ -80,7 +80,7 @@ public class BuyExtraLife : MonoBehaviour
             transform.GetChild(2).gameObject.SetActive(false);
             GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
 
-            var Informer = (GameObject)Instantiate(Var.shopInformer, Var.ui.transform);
+            var Informer = Instantiate(Var.shopInformer, Var.ui.transform);
             Informer.transform.GetChild(0).GetComponent<Text>().text = "-150";
             Informer.transform.position = transform.position;
             GetComponent<Button>().interactable = false;

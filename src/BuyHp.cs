@@ -92,7 +92,7 @@ public class BuyHp : MonoBehaviour
             priceText.text = "100 $";
                     // A floating "-cost" informer is spawned under the UI root at this button's
                     // position.
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-50$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -109,7 +109,7 @@ public class BuyHp : MonoBehaviour
             player.maxHp += 10;
             player.hp += 10;
             priceText.text = "150 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-100$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -125,7 +125,7 @@ public class BuyHp : MonoBehaviour
             player.maxHp += 10;
             player.hp += 10;
             priceText.text = "200 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-150$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -142,7 +142,7 @@ public class BuyHp : MonoBehaviour
             player.maxHp += 10;
             player.hp += 10;
             priceText.text = "250 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-200$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -160,7 +160,7 @@ public class BuyHp : MonoBehaviour
             player.hp += 10;
             // The price jumps here from steps of 50 to 500, then 800, 1200, 1500 and 2500.
             priceText.text = "500 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-250$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -177,7 +177,7 @@ public class BuyHp : MonoBehaviour
             player.maxHp += 10;
             player.hp += 10;
             priceText.text = "800 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-500$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -194,7 +194,7 @@ public class BuyHp : MonoBehaviour
             player.maxHp += 10;
             player.hp += 10;
             priceText.text = "1200 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-800$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -211,7 +211,7 @@ public class BuyHp : MonoBehaviour
             player.maxHp += 10;
             player.hp += 10;
             priceText.text = "1500 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-1200$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -228,7 +228,7 @@ public class BuyHp : MonoBehaviour
             player.maxHp += 10;
             player.hp += 10;
             priceText.text = "2500 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-1500$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -254,7 +254,7 @@ public class BuyHp : MonoBehaviour
             transform.GetChild(1).gameObject.SetActive(true);
 
             GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-2500$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();

@@ -85,7 +85,7 @@ public class BuyMp : MonoBehaviour
                 // The label shows the next step's price. For example, buying at 10 max for 50
                 // shows "150 $" for the step at 15.
                 priceText.text = "150 $";
-                GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                 informers.transform.GetChild(0).GetComponent<Text>().text = "-50$";
                 informers.transform.position = transform.position;
                 GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -103,7 +103,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "350 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-150$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -120,7 +120,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "600 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-350$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -137,7 +137,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "1000 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-600$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -154,7 +154,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "1400 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-1000$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -171,7 +171,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "1800 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-1400$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -188,7 +188,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "2300 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-1800$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -205,7 +205,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "2800 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-2300$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -222,7 +222,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "3300 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-2800$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -239,7 +239,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "3800 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-3300$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -256,7 +256,7 @@ public class BuyMp : MonoBehaviour
                 player.maxMp += 5;
                 player.mp += 5;
                 priceText.text = "5000 $";
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-3800$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();
@@ -277,7 +277,7 @@ public class BuyMp : MonoBehaviour
                 transform.GetChild(1).gameObject.SetActive(true);
 
                 GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
-                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                    GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                     informers.transform.GetChild(0).GetComponent<Text>().text = "-5000$";
                     informers.transform.position = transform.position;
                     GameObject.Find("_ENGINE_").GetComponent<vibra>().Vibraton();

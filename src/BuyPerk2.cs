@@ -63,7 +63,7 @@ public class BuyPerk2 : MonoBehaviour
 
 
             GetComponent<Image>().color = new Color(0.08f, 0.6f, 0.05f, 0.6f);
-                GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform) as GameObject;
+                GameObject informers = Instantiate(Var.shopInformer, Var.ui.transform);
                 informers.transform.GetChild(0).GetComponent<Text>().text = "-1500$";
                 informers.transform.position = transform.position;
             GetComponent<Button>().interactable = false;

@@ -267,7 +267,7 @@ public class Enemy : MonoBehaviour {
 		}
 		target = (GameObject)PhotonPlayer.Find(id).TagObject;
 
-		GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+		GameObject dmgObj = Instantiate (dmgFab, hud);
 		dmgObj.GetComponent<Text>().color = Color.red;
 
 		if (PlayerPrefs.GetString("Language", "English") == "Russian")
@@ -293,10 +293,10 @@ public class Enemy : MonoBehaviour {
 	public void BreakDefence ()
 	{
 		shield = 0;
-		GameObject effect = Instantiate (Global.Var.breakDefenceFab, transform.Find("t")) as GameObject;
+		GameObject effect = Instantiate (Global.Var.breakDefenceFab, transform.Find("t"));
 		effect.transform.localPosition = new Vector3(0, 0, 0);
 
-		GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+		GameObject dmgObj = Instantiate (dmgFab, hud);
 		dmgObj.GetComponent<Text>().color = Color.red;
 
 		if (PlayerPrefs.GetString("Language", "English") == "Russian")
@@ -318,7 +318,7 @@ public class Enemy : MonoBehaviour {
 			moveSpeed = moveSpeed / 2;
 			transform.GetComponent<NavMeshAgent> ().speed = moveSpeed;
 
-			GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+			GameObject dmgObj = Instantiate (dmgFab, hud);
 			dmgObj.GetComponent<Text>().color = Color.cyan;
 
 			if (PlayerPrefs.GetString("Language", "English") == "Russian")
@@ -332,7 +332,7 @@ public class Enemy : MonoBehaviour {
 		} 
 		else 
 		{
-			GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+			GameObject dmgObj = Instantiate (dmgFab, hud);
 			dmgObj.GetComponent<Text>().color = Color.cyan;
 
 			if (PlayerPrefs.GetString("Language", "English") == "Russian")
@@ -386,11 +386,11 @@ public class Enemy : MonoBehaviour {
 		{
 			if (shield == 0) 
 			{
-				GameObject fx = Instantiate (Global.Var.bloodEffect) as GameObject;
+				GameObject fx = Instantiate (Global.Var.bloodEffect);
 				fx.transform.position = transform.Find ("t").position;
 				fx.transform.rotation = bloodRotation;
 				hp -= dmg;
-				GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+				GameObject dmgObj = Instantiate (dmgFab, hud);
 				if (!crit)
 				{   
 					dmgObj.GetComponent<Text> ().text = (dmg).ToString ();
@@ -412,11 +412,11 @@ public class Enemy : MonoBehaviour {
 			{
 				if (dmg > shield)
 				{
-					GameObject fx = Instantiate (Global.Var.bloodEffect) as GameObject;
+					GameObject fx = Instantiate (Global.Var.bloodEffect);
 					fx.transform.position = transform.Find ("t").position;
 					fx.transform.rotation = bloodRotation;
 					hp -= dmg - shield;
-					GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+					GameObject dmgObj = Instantiate (dmgFab, hud);
 					if (!crit) 
 					{   
 						dmgObj.GetComponent<Text> ().text = (dmg - shield).ToString();
@@ -437,7 +437,7 @@ public class Enemy : MonoBehaviour {
 				else if (dmg <= shield)
 				{
 					hp = hp;
-					GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+					GameObject dmgObj = Instantiate (dmgFab, hud);
 					dmgObj.GetComponent<Text>().color = Color.cyan;
 					dmgObj.GetComponent<Text>().text = "Поглощение защитой";
 				}
@@ -445,11 +445,11 @@ public class Enemy : MonoBehaviour {
 		}
 		else
 		{
-			GameObject fx = Instantiate (Global.Var.bloodEffect) as GameObject;
+			GameObject fx = Instantiate (Global.Var.bloodEffect);
 			fx.transform.position = transform.Find ("t").position;
 			fx.transform.rotation = bloodRotation;
 			hp -= dmg;
-			GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+			GameObject dmgObj = Instantiate (dmgFab, hud);
 			if (!crit) 
 			{
 				dmgObj.GetComponent<Text>().text = "Пробивной удар - " + dmg;
@@ -653,7 +653,7 @@ public class Enemy : MonoBehaviour {
 		if (PhotonNetwork.isMasterClient) 
 		{
 			PhotonView.Get (gameObject).photonView.RPC ("CreateNetworkMonsterBullet", PhotonTargets.All, bulletPoint.position);
-			GameObject ammo = Instantiate (distanceBullet) as GameObject;
+			GameObject ammo = Instantiate (distanceBullet);
 			ammo.transform.position = bulletPoint.position;
 			ammo.transform.LookAt (target.transform.Find ("center"));
 			ammo.GetComponent<MonsterAmmo> ().damage = dDamage;
@@ -675,7 +675,7 @@ public class Enemy : MonoBehaviour {
 	[PunRPC]
 	public void CreateNetworkMonsterBullet (Vector3 pos)
 	{
-		GameObject ammo = Instantiate (distanceBullet) as GameObject;
+		GameObject ammo = Instantiate (distanceBullet);
 		ammo.transform.position = pos;
 		ammo.transform.LookAt (target.transform.Find ("center"));
 		ammo.GetComponent<MonsterAmmo> ().isNetwork = true;
@@ -684,7 +684,7 @@ public class Enemy : MonoBehaviour {
 	[PunRPC]
 	public void CreateDarkAura (Vector3 pos)
 	{
-		GameObject dmgObj = Instantiate (dmgFab, hud) as GameObject;
+		GameObject dmgObj = Instantiate (dmgFab, hud);
 		dmgObj.GetComponent<Text>().color = Color.cyan;
 
 		if (PlayerPrefs.GetString("Language", "English") == "Russian")
@@ -696,7 +696,7 @@ public class Enemy : MonoBehaviour {
 			dmgObj.GetComponent<Text>().text = "Dark aura";
 		}
 
-		GameObject darkAura = Instantiate (Global.Var.darkAura) as GameObject;
+		GameObject darkAura = Instantiate (Global.Var.darkAura);
 		darkAura.transform.position = pos;
 	}
 

@@ -75,7 +75,7 @@ public class QuestList : MonoBehaviour {
         #region Accepted list
         if (accepted == null)
         {
-            accepted = (GameObject)Instantiate(listHeaderTemplate);
+            accepted = Instantiate(listHeaderTemplate);
             accepted.SetActive(true);
             accepted.name = "Accepted Quests";
             accepted.transform.Find("Text").GetComponent<Text>().text = acceptedLabel;
@@ -96,7 +96,7 @@ public class QuestList : MonoBehaviour {
             if (quest.accepted && !quest.completed)
             {
                 // Add to list
-                GameObject questItem = (GameObject)Instantiate(listItemTemplate);
+                GameObject questItem = Instantiate(listItemTemplate);
                 questItem.SetActive(true);
                 // Numbered by index in the full manager list, not by position in this section. For
                 // example, the second accepted quest may be "Quest5".
@@ -131,7 +131,7 @@ public class QuestList : MonoBehaviour {
         // The placeholder row is not interactable, so it can never be selected.
         if (acceptedQuestCount == 0)
         {
-            GameObject questItem = (GameObject)Instantiate(listItemTemplate);
+            GameObject questItem = Instantiate(listItemTemplate);
             questItem.SetActive(true);
             questItem.name = "NoQuest";
             questItem.transform.Find("Text").GetComponent<Text>().text = noAcceptedQuests;
@@ -143,7 +143,7 @@ public class QuestList : MonoBehaviour {
         #region Completed list
         if (completed == null)
         {
-            completed = (GameObject)Instantiate(listHeaderTemplate);
+            completed = Instantiate(listHeaderTemplate);
             completed.name = "Completed Quests";
             completed.SetActive(true);
             completed.transform.Find("Text").GetComponent<Text>().text = completedLabel;
@@ -156,7 +156,7 @@ public class QuestList : MonoBehaviour {
             if (quest.completed)
             {
                 // Add to list
-                GameObject questItem = (GameObject)Instantiate(listItemTemplate);
+                GameObject questItem = Instantiate(listItemTemplate);
                 questItem.SetActive(true);
                 questItem.name = "Quest" + (i + 1);
                 questItem.transform.SetParent(listParent, false);
@@ -178,7 +178,7 @@ public class QuestList : MonoBehaviour {
 
         if (completedQuestCount == 0)
         {
-            GameObject questItem = (GameObject)Instantiate(listItemTemplate);
+            GameObject questItem = Instantiate(listItemTemplate);
             questItem.SetActive(true);
             questItem.name = "NoQuest";
             questItem.transform.Find("Text").GetComponent<Text>().text = noCompletedQuests;
@@ -211,7 +211,7 @@ public class QuestList : MonoBehaviour {
             // back to the key. Other objectives use their parsed text.
             string objectiveName = (condition.targetValue > 0) ? string.Format(objectivesFormat, condition.performedTimes, condition.targetValue,(string.IsNullOrEmpty(condition.text)) ? condition.key : condition.text) : condition.ParsedConditionText();
 
-            GameObject go = (GameObject)Instantiate(objectiveTemplate);
+            GameObject go = Instantiate(objectiveTemplate);
             go.SetActive(true);
             go.name = "Objective" + (i + 1);
             go.transform.SetParent(objectiveParent, false);
@@ -227,7 +227,7 @@ public class QuestList : MonoBehaviour {
         {
             DiaQuestReward reward = quest.rewards[i];
 
-            GameObject go = (GameObject)Instantiate(rewardTemplate);
+            GameObject go = Instantiate(rewardTemplate);
             go.SetActive(true);
             go.name = "Reward" + (i + 1);
             go.transform.SetParent(rewardParent, false);

@@ -56,7 +56,7 @@ namespace FenleVik
 
             for (int i = 0, j = list.Count; i < j; i++)
             {
-                GameObject go = Instantiate(itemTemplate) as GameObject;
+                GameObject go = Instantiate(itemTemplate);
                 go.transform.SetParent(container, false);
                 PlayerManagerCharacterData data = list[i];
 

@@ -275,7 +275,7 @@ namespace FenleVik
                 {
                     Destroy(t.gameObject);
                 }
-                GameObject go = Instantiate(prefab.characterPrefab) as GameObject;
+                GameObject go = Instantiate(prefab.characterPrefab);
                 actor = go.GetComponent<Actor>();
                 SetupPrefab(go);
                 // Saves the choice so the next OnEnable shows the same character.

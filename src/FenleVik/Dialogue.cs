@@ -134,7 +134,7 @@ namespace FenleVik
                             for (int i = 0, j = q.rewards.Count; i < j; i++)
                             {
                                 DiaQuestReward reward = q.rewards[i];
-                                GameObject go = Instantiate(rewardTemplate) as GameObject;
+                                GameObject go = Instantiate(rewardTemplate);
                                 go.name = "Reward" + (i + 1);
                                 go.transform.SetParent(rewardsParent, false);
                                 string key = reward.keyString;
@@ -174,7 +174,7 @@ namespace FenleVik
                 // Iterate through them.
                 for (int i = 0; i < node.responses.Length; i++)
                 {
-                    GameObject go = Instantiate(responseTemplate) as GameObject;
+                    GameObject go = Instantiate(responseTemplate);
                     go.name = "Response" + (i + 1); // Just friendly testing name.
                     go.transform.SetParent(responsesParent, false);
                     // Copies i so each button sends its own response index.

@@ -289,7 +289,7 @@ namespace FenleVik
 					return null;
 				}
 
-				GameObject copy = Instantiate (data.Object) as GameObject;
+				GameObject copy = Instantiate (data.Object);
 	
 				Screen screen = copy.GetComponent<Screen> ();
 

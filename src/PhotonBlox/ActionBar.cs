@@ -162,7 +162,7 @@ namespace PhotonBlox
 				{
 					ActionSlot slot = null;
 
-					GameObject go = GameObject.Instantiate(this.slotPrefab, this.root, false) as GameObject;
+					GameObject go = GameObject.Instantiate(this.slotPrefab, this.root, false);
 					slot = go.GetComponent<ActionSlot>();
 					this.slots.Add(slot);
 

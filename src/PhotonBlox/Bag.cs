@@ -66,7 +66,7 @@ namespace PhotonBlox
 				int existingSlots = container.childCount;
 				for (int i = 0; i < newSlots; i++)
 				{
-					GameObject obj = GameObject.Instantiate(slotPrefab) as GameObject;
+					GameObject obj = GameObject.Instantiate(slotPrefab);
 					obj.transform.SetParent(container, false);
 					obj.name = "Slot " + (existingSlots + i);
 					// The index is copied into a local so that each click handler keeps its own

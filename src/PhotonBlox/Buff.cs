@@ -65,7 +65,7 @@ namespace PhotonBlox
 
 			if (item == null)
 			{
-				GameObject go = GameObject.Instantiate(this.itemPrefab, root, false) as GameObject;
+				GameObject go = GameObject.Instantiate(this.itemPrefab, root, false);
 				item = go.GetComponent<BuffItem>();
 
 				if (!usedItems.ContainsKey(skill.name))

@@ -205,7 +205,7 @@ namespace PhotonBlox
 							{
                                 // The art is a plain local Instantiate, so it appears only on this
                                 // client and is parented under the networked character.
-                                GameObject art = (GameObject)Object.Instantiate(PlayerManager.Instance.playerCharacters[charaToSpawn].artPrefabs[artToUse], v, Quaternion.identity);
+                                GameObject art = Object.Instantiate(PlayerManager.Instance.playerCharacters[charaToSpawn].artPrefabs[artToUse], v, Quaternion.identity);
 								art.transform.parent = go.transform;
 								art.transform.localPosition = Vector3.zero;
 								art.transform.localEulerAngles = offset != null ? offset.RunAndGetVector3() : Vector3.zero;
@@ -253,7 +253,7 @@ namespace PhotonBlox
 							{
                                 if (PlayerManager.Instance.playerCharacters[PlayerManager.Instance.defaultCharaIdx].artPrefabs[PlayerManager.Instance.defaultCharaArtIdx] != null)
 								{
-                                    GameObject art = (GameObject)Object.Instantiate(PlayerManager.Instance.playerCharacters[PlayerManager.Instance.defaultCharaIdx].artPrefabs[PlayerManager.Instance.defaultCharaArtIdx], v, Quaternion.identity);
+                                    GameObject art = Object.Instantiate(PlayerManager.Instance.playerCharacters[PlayerManager.Instance.defaultCharaIdx].artPrefabs[PlayerManager.Instance.defaultCharaArtIdx], v, Quaternion.identity);
 									art.transform.parent = go.transform;
 									art.transform.localPosition = Vector3.zero;
 									art.transform.localEulerAngles = offset != null ? offset.RunAndGetVector3() : Vector3.zero;
