@@ -324,7 +324,7 @@ public class GamePlayer : MonoBehaviour
             accuracyMiss++;
         }
 
-        float dig = (float)accuracyMiss / (float)(accuracyHit + accuracyMiss) * 100f;
+        float dig = accuracyMiss / (accuracyHit + accuracyMiss) * 100f;
         accuracy = 100 - (int)dig;
 
         if (accuracy < 0)

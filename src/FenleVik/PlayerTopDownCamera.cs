@@ -24,7 +24,7 @@ namespace FenleVik
 		/// <summary>
 		/// 256 sets only the bit for layer index 8. A mask of 0 turns off obstacle checks.
 		/// </summary>
-		public LayerMask obstacleLayers = (LayerMask)256;
+		public LayerMask obstacleLayers = 256;
 
 		public float followDamping = 0.1f;
 
@@ -100,7 +100,7 @@ namespace FenleVik
 
 		protected void Reset ()
 		{
-			obstacleLayers = (LayerMask)256;
+			obstacleLayers = 256;
 
 			if (targetCharacter == null)
 				targetCharacter = GetComponent<CharacterControllerBase> ();
@@ -164,7 +164,7 @@ namespace FenleVik
 				
 				if (targetCollider == null)
 				{
-					obstacleLayers = (LayerMask)0;
+					obstacleLayers = 0;
 					Debug.LogWarning ("[Top-Down Camera] Target object has no collider. Camera will ignore obstacle collision.");
 				} // if (targetCollider == null)
 			} // if (obstacleLayers != 0)

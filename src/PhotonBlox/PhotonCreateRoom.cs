@@ -65,10 +65,9 @@ namespace PhotonBlox
 				// The field holds a local variable name, not the table itself; a variable of
 				// another type yields null and no custom properties are set.
 				ExitGames.Client.Photon.Hashtable tmpRoomHash = roomHash == null ? null : owningBlox.GetLocalVarValue (roomHash.RunAndGetString ()) as ExitGames.Client.Photon.Hashtable;
-				// The field names a plyBlox list whose items are turned into strings below; the
-				// cast throws if that list is not a List<object>.
-				List<object> tmpLobbyHash = lobbyHash == null ? null : (List<object>)owningBlox.GetList (lobbyHash.RunAndGetString ());
-				List<object> tmpUsersList = usersList == null ? null : (List<object>)owningBlox.GetList (usersList.RunAndGetString ());
+				// The field names a plyBlox list whose items are turned into strings below.
+				List<object> tmpLobbyHash = lobbyHash == null ? null : owningBlox.GetList (lobbyHash.RunAndGetString ());
+				List<object> tmpUsersList = usersList == null ? null : owningBlox.GetList (usersList.RunAndGetString ());
 
 				RoomOptions options = new RoomOptions ();
 				options.CleanupCacheOnLeave = cleanUp;

@@ -60,8 +60,8 @@ namespace PhotonBlox
 				// Resolves a local variable by name; a non-Hashtable value gives null and no
 				// custom properties.
 				ExitGames.Client.Photon.Hashtable tmpRoomHash = roomHash == null ? null : owningBlox.GetLocalVarValue (roomHash.RunAndGetString ()) as ExitGames.Client.Photon.Hashtable;
-				List<object> tmpLobbyHash = lobbyHash == null ? null : (List<object>)owningBlox.GetList (lobbyHash.RunAndGetString ());
-				List<object> tmpUsersList = usersList == null ? null : (List<object>)owningBlox.GetList (usersList.RunAndGetString ());
+				List<object> tmpLobbyHash = lobbyHash == null ? null : owningBlox.GetList (lobbyHash.RunAndGetString ());
+				List<object> tmpUsersList = usersList == null ? null : owningBlox.GetList (usersList.RunAndGetString ());
 
 				RoomOptions options = new RoomOptions ();
 				options.CleanupCacheOnLeave = cleanUp;

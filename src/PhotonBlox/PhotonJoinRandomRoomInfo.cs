@@ -63,7 +63,7 @@ namespace PhotonBlox
            ExitGames.Client.Photon.Hashtable props = customProps == null ? null : owningBlox.GetLocalVarValue(customProps.RunAndGetString()) as ExitGames.Client.Photon.Hashtable;
             // usersList names a plyBlox list variable, not the users themselves; the list's items
             // are turned into strings by ToString before sending.
-            List<object> expUS = usersList == null ? null : (List<object>)owningBlox.GetList(usersList.RunAndGetString());
+            List<object> expUS = usersList == null ? null : owningBlox.GetList(usersList.RunAndGetString());
 
 
             // This dereferences props, which is null when customProps is unset or the variable is

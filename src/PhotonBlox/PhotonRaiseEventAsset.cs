@@ -24,7 +24,7 @@ namespace PhotonBlox
                 {
                     // If GameGlobal holds no such asset, an empty instance is created in memory
                     // and nothing is saved. With no events in it, every lookup returns null.
-                    _instance = plyGame.GameGlobal.Instance.GetAsset<PhotonRaiseEventAsset>() as PhotonRaiseEventAsset;
+                    _instance = plyGame.GameGlobal.Instance.GetAsset<PhotonRaiseEventAsset>();
 
                     if (_instance == null)
                     {

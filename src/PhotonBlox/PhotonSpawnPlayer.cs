@@ -132,8 +132,7 @@ namespace PhotonBlox
             Quaternion q = at == null ? Quaternion.identity : Quaternion.Euler(new Vector3(0, at.rotation.eulerAngles.y, 0));
             
 			string s = ident != null ? ident.RunAndGetString() : null;
-            // The cast assumes the named list holds a List<object>; another list type throws here.
-            List<object> l = data != null ? (List<object>)owningBlox.GetList(data.RunAndGetString()) : null;
+            List<object> l = data != null ? owningBlox.GetList(data.RunAndGetString()) : null;
             object[] array = null;
 
             // The group is cast to a byte when instantiating, so values outside 0..255 wrap
@@ -153,7 +152,7 @@ namespace PhotonBlox
             {
                 for (int i = 0, k = l.Count; i < k; i++)
                 {
-                    object nObj = (object)l[i];
+                    object nObj = l[i];
                     if (nObj == null) { continue; }
 
                     // Only items whose runtime type is exactly UnityEngine.Object or object are
@@ -169,7 +168,7 @@ namespace PhotonBlox
                     }
                     else
                     {
-                        nObj = (object)l[i];
+                        nObj = l[i];
                     }
                 }
 
