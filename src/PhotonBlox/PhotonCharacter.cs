@@ -485,7 +485,7 @@ namespace PhotonBlox {
                 hash = new ExitGames.Client.Photon.Hashtable(actor.actorClass.attributes.Count);
                 for (int i = 0, j = actor.actorClass.attributes.Count; i < j; i++) {
                     ActorAttribute att = actor.actorClass.attributes[i];
-                    hash.Add(att.def.screenName, att.data.baseValue + "|" + att.ConsumableValue + "|" + att.BonusValue);
+                    hash.Add(att.def.screenName, att.data.baseValue + SPLIT_STRING + att.ConsumableValue + SPLIT_STRING + att.BonusValue);
                 }
             } else hash = new ExitGames.Client.Photon.Hashtable(0);
             // create faction string
