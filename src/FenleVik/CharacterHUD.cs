@@ -71,7 +71,7 @@ namespace FenleVik
         /// without a null check.
         /// </summary>
         private Actor actor;
-        private ActorHandler hud;
+        private ActorHandler handler;
         private ActorHandler targetHandler;
         private UnityAction<Targetable> onTargetSelectedAction;
         private UnityAction<Targetable> onTargetClearedAction;
@@ -99,7 +99,7 @@ namespace FenleVik
         /// <summary>
         /// Don't use this directly - use ActorHandler.Current.SetupHUD().
         /// </summary>
-        /// <param name="ActorHandler"></param>
+        /// <param name="actorHandler"></param>
         /// <param name="actor"></param>
         /// <param name="showName"></param>
         /// <param name="showLevel"></param>
@@ -107,24 +107,24 @@ namespace FenleVik
         /// <param name="dontUpdatePostion"></param>
         /// <param name="hideIfDead"></param>
         /// <param name="showMethod"></param>
-        public void Setup(ActorHandler ActorHandler, Actor actor, bool showName, bool showLevel, bool showBar, bool dontUpdatePostion, bool hideIfDead, ShowMethod showMethod, bool changeColorByFaction)
+        public void Setup(ActorHandler actorHandler, Actor actor, bool showName, bool showLevel, bool showBar, bool dontUpdatePostion, bool hideIfDead, ShowMethod showMethod, bool changeColorByFaction)
         {
             this.showMethod = showMethod;
             this.actor = actor;
             this.dontUpdatePostion = dontUpdatePostion;
             this.hideIfDead = hideIfDead;
-            hud = ActorHandler;
+            handler = actorHandler;
 
             // The death, restore and destroy listeners are added only when hideIfDead is set, and
             // OnDestroy removes them only under that same flag, so the two must keep
             // the same condition.
             if (hideIfDead)
             {
-                hud.onDestroy.AddListener(DoDestroy);
-                hud.onDeath.AddListener(onDeath);
-                hud.onRestore.AddListener(OnRestore);
+                handler.onDestroy.AddListener(DoDestroy);
+                handler.onDeath.AddListener(onDeath);
+                handler.onRestore.AddListener(OnRestore);
             }
-            hud.onLevelUp.AddListener(OnLevelUp);
+            handler.onLevelUp.AddListener(OnLevelUp);
 
 
             if (nameText)
@@ -302,9 +302,9 @@ namespace FenleVik
         {
             // UpdateColor can run from onCurrent before Setup, so the actor is borrowed from the
             // handler when possible.
-            if(actor == null && hud != null)
+            if(actor == null && handler != null)
             {
-                actor = hud.actor;
+                actor = handler.actor;
             }
 
             // Waits without limit while actor is still null.
@@ -370,26 +370,26 @@ namespace FenleVik
                 targetHandler.onTargetSelected.RemoveListener(onTargetSelectedAction);
                 targetHandler.onTargetCleared.RemoveListener(onTargetClearedAction);
             }
-            if (hud != null)
+            if (handler != null)
             {
                 if (hideIfDead)
                 {
-                    if (hud.onDestroy != null)
+                    if (handler.onDestroy != null)
                     {
-                        hud.onDestroy.RemoveListener(DoDestroy);
+                        handler.onDestroy.RemoveListener(DoDestroy);
                     }
                     // Null checks here, since the handler's events may already be gone during
                     // teardown.
-                    if (hud.onDeath != null)
+                    if (handler.onDeath != null)
                     {
-                        hud.onDeath.RemoveListener(onDeath);
+                        handler.onDeath.RemoveListener(onDeath);
                     }
-                    if (hud.onRestore != null)
+                    if (handler.onRestore != null)
                     {
-                        hud.onRestore.RemoveListener(OnRestore);
+                        handler.onRestore.RemoveListener(OnRestore);
                     }
                 }
-                hud.onLevelUp.RemoveListener(OnLevelUp);
+                handler.onLevelUp.RemoveListener(OnLevelUp);
             }
             if (actor && actor.actorClass != null)
             {
