@@ -324,8 +324,8 @@ public class GamePlayer : MonoBehaviour
             accuracyMiss++;
         }
 
-        float dig = accuracyMiss / (accuracyHit + accuracyMiss) * 100f;
-        accuracy = 100 - (int)dig;
+        float missPercent = accuracyMiss / (accuracyHit + accuracyMiss) * 100f;
+        accuracy = 100 - (int)missPercent;
 
         if (accuracy < 0)
             accuracy = 0;

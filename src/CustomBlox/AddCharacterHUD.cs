@@ -54,7 +54,7 @@ namespace CustomBlox {
             GameObject prefab_go = prefab.RunAndGetGameObject();
 
             // A null target means the HUD follows the object that owns this blox.
-            GameObject start = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();   // We get our character who we will be following
+            GameObject character = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();   // We get our character who we will be following
             
             GameObject p = GameObject.Instantiate(prefab_go);
             // Passing false keeps the prefab's local position, rotation and scale relative to the
@@ -74,37 +74,37 @@ namespace CustomBlox {
             // With no offset set, CharacterHUD keeps its own default.
             if (offset != null)
                 c.offset = offset.RunAndGetVector3();
-            c.target = start;                                                                   // Set our target to be our character
+            c.target = character;                                                                   // Set our target to be our character
 
 
             GameObject actor_go = null;
             // Find our Actor Object
-            plyGame.Actor actor = start.GetComponent<plyGame.Actor>();
+            plyGame.Actor actor = character.GetComponent<plyGame.Actor>();
             if (actor == null) {
-                // actor_go is set only when the Actor sits on an ancestor. An Actor on start
-                // itself leaves it null, and start is used below.
-                actor = start.GetComponentInParent<plyGame.Actor>();
+                // actor_go is set only when the Actor sits on an ancestor. An Actor on the character
+                // itself leaves it null, and the character is used below.
+                actor = character.GetComponentInParent<plyGame.Actor>();
                 if (actor) {
                     actor_go = actor.gameObject;
                 }
             }
 
             // Find our ActorHandler Component
-            ActorHandler actorh = actor_go ? start.GetComponentInParent<ActorHandler>() : start.GetComponent<ActorHandler>();
+            ActorHandler actorh = actor_go ? character.GetComponentInParent<ActorHandler>() : character.GetComponent<ActorHandler>();
             if (actorh == null) {
-                // The handler goes on the object that holds the Actor, or on start when the Actor
-                // is on start or there is none.
-                actorh = actor_go ? actor_go.AddComponent<ActorHandler>() : start.AddComponent<ActorHandler>();
+                // The handler goes on the object that holds the Actor, or on the character when the Actor
+                // is on the character or there is none.
+                actorh = actor_go ? actor_go.AddComponent<ActorHandler>() : character.AddComponent<ActorHandler>();
             }
 			// An unset faction option counts as false.
 			c.Setup(actorh, actor, showName, showLevel, showBar, isLocal, hideIfDead, showMethod, changeByFaction == null ? false : changeByFaction.RunAndGetBool());
 
 			// All HUDs added to this character share one DestroyListener, and each run adds
 			// another listener to it.
-			DestroyListener dl = start.GetComponent<DestroyListener>();
+			DestroyListener dl = character.GetComponent<DestroyListener>();
 			if(dl == null)
 			{
-				dl = start.AddComponent<DestroyListener>();
+				dl = character.AddComponent<DestroyListener>();
 			}
 			// The HUD is destroyed with the character. The check skips HUDs already destroyed,
 			// since Unity's == treats a destroyed object as null.

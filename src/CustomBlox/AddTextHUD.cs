@@ -62,7 +62,7 @@ namespace CustomBlox
         {
             GameObject p = prefab.RunAndGetGameObject();
             // An empty target field means the block's own GameObject is followed.
-            GameObject col = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();
+            GameObject character = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();
 
             GameObject obj = GameObject.Instantiate(p);
             // An empty parent field leaves the HUD without a parent.
@@ -90,29 +90,29 @@ namespace CustomBlox
                 f.offset = offset.RunAndGetVector3();
             }
 
-            f.target = col;
+            f.target = character;
 
-            ActorHandler c = col.GetComponent<ActorHandler>();
+            ActorHandler c = character.GetComponent<ActorHandler>();
             // The character gets an ActorHandler on demand so it can hold a reference back to this
             // HUD.
             if (c == null) 
             {
-                c = col.AddComponent<ActorHandler>();
+                c = character.AddComponent<ActorHandler>();
             }
             // Only one HUD is referenced per character; running this again replaces the reference
             // but leaves the earlier HUD alive.
             c.textHUD = h;
 
-            if (col.GetComponent<plyGame.Actor>() != null)
+            if (character.GetComponent<plyGame.Actor>() != null)
             {
-                obj.name = string.Format("[TextHUD]{0}", col.GetComponent<plyGame.Actor>().ObjectPrettyName());
+                obj.name = string.Format("[TextHUD]{0}", character.GetComponent<plyGame.Actor>().ObjectPrettyName());
             }
 
             // A DestroyListener is added on demand so the HUD can be torn down with its character.
-            DestroyListener d = col.GetComponent<DestroyListener>();
+            DestroyListener d = character.GetComponent<DestroyListener>();
             if (d == null)
             {
-                d = col.AddComponent<DestroyListener>();
+                d = character.AddComponent<DestroyListener>();
             }
 
             // Each run adds another listener; every one destroys only its own HUD instance.

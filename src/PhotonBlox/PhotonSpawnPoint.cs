@@ -777,9 +777,9 @@ namespace PhotonBlox
 				{
 					int amount = spawnInfo.amount;
 
-					int test = spawnInfo.spawnCount + spawnInfo.amount;
+					int countAfterSpawn = spawnInfo.spawnCount + spawnInfo.amount;
 					//will this exceed a limit?
-					if (spawnInfo.max > 0 && test > spawnInfo.max)
+					if (spawnInfo.max > 0 && countAfterSpawn > spawnInfo.max)
 						amount = spawnInfo.max - spawnInfo.spawnCount; //adjust amount to max limit
 
 					counter = amount;
