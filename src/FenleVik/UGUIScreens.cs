@@ -271,15 +271,7 @@ namespace FenleVik
 			// Runs before the lookup. The requested screen is left as it is, so it stays shown
 			// if it was active.
 			if (hideOthers) {
-				foreach (KeyValuePair<string, Screen> other in new List<KeyValuePair<string, Screen>> (activeScreens)) {
-					if (other.Key != id) {
-						other.Value.Hide (0, false);
-					}
-				}
-
-				if (onHideAll != null) {
-					onHideAll.Invoke ();
-				}
+				HideAll (id);
 			}
 
 			if (!activeScreens.ContainsKey (id)) {
@@ -378,11 +370,13 @@ namespace FenleVik
 			}
 		}
 		
-		public static void HideAll () {
+		public static void HideAll (string except = null) {
 			// Iterates a copy, because Hide can remove entries at once when a screen has no out
 			// animation.
 			foreach (KeyValuePair<string, Screen> screen in new List<KeyValuePair<string, Screen>> (activeScreens)) {
-				screen.Value.Hide (0, false);
+				if (screen.Key != except) {
+					screen.Value.Hide (0, false);
+				}
 			}
 
 			if (onHideAll != null) {
