@@ -20,10 +20,6 @@ namespace PhotonBlox
 	{
 		// --[PRIVATE MEMBERS]------------
 		NavMeshAgent			agent = null;
-		/// <summary>
-		/// The destination most recently written to the stream.
-		/// </summary>
-		Vector3					lastDestination;
         CharacterControllerBase controller = null;
         Actor                   actor = null;
         /// <summary>
@@ -60,11 +56,7 @@ namespace PhotonBlox
 			{
 				// The destination is written on every serialize, so the reader always has an item
 				// to read and the stream order stays aligned with other blocks.
-				{
-					stream.SendNext(agent.destination);
-
-					lastDestination = agent.destination;
-				}
+				stream.SendNext(agent.destination);
 			}
 			else
 			{
