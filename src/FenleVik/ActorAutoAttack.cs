@@ -65,13 +65,13 @@ namespace FenleVik
             if (actor == null)
             {           
                 GameObject targ = target == null ? owningBlox.gameObject : target.RunAndGetGameObject();
-                // If the target resolves to null the actor stays null and the block reports an error.
+                // A target that resolves to null is reported as an error.
                 if (targ == null)
                 {
                     Log(LogType.Log, "The Target is invalid.");
                     return BlockReturn.Error;
                 }
-                if (targ != null)
+                else
                 {    
                     actor = targ.GetComponent<Actor>();
                     if (actor == null)
