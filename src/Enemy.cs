@@ -180,9 +180,9 @@ public class Enemy : MonoBehaviour {
 				{
 					if (!_searchNewTarget)
 					{
+						_searchNewTarget = true;
 						FindNewTarget ();	
 					}	
-					_searchNewTarget = true;
 				}
 			}
 			
@@ -239,6 +239,10 @@ public class Enemy : MonoBehaviour {
 			int ids = _target.GetComponent<PhotonView> ().ownerId;
 			PhotonView.Get (gameObject).photonView.RPC ("SetTarget", PhotonTargets.All, ids);
 		} 
+		else
+		{
+			target = _target;
+		}
 		_searchNewTarget = false;
 	}
 

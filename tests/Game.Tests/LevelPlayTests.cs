@@ -225,6 +225,29 @@ namespace Game.Tests
 			Assert.True(p.slowly);
 		}
 
+		// A dead pick is no target: the enemy keeps looking until a player is alive, at the start and when its target dies.
+		[Fact]
+		public void EnemyLooksForALivePlayerUntilItFindsOne()
+		{
+			GamePlayer p = Level();
+			p.isDead = true;
+			Enemy e = Spawn(8);
+			Engine.Run(3.2f);
+			p.isDead = false;
+			Engine.Step();
+			Assert.Same(p.gameObject, e.target);
+			GameObject other = PhotonNetwork.Instantiate("Player", Vector3.zero, Quaternion.identity, 0);
+			Engine.Step();
+			GamePlayer me = ((GameObject)PhotonNetwork.player.TagObject).GetComponent<GamePlayer>();
+			GamePlayer dead = me == p ? other.GetComponent<GamePlayer>() : p;
+			dead.isDead = me.isDead = true;
+			e.target = dead.gameObject;
+			Engine.Run(0.5f);
+			me.isDead = false;
+			Engine.Run(1);
+			Assert.Same(me.gameObject, e.target);
+		}
+
 		[Fact]
 		public void RangedEnemyFiresAMonsterBulletThatHitsOnce()
 		{
