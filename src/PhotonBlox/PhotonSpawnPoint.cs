@@ -187,6 +187,7 @@ namespace PhotonBlox
 				int groupsNeeded = 0;
 				while (estimate > 0)
 				{
+					int left = estimate;
 					for (var i = 0; i < spawnGroup.Count; i++)
 					{
 						var sp = spawnGroup[i];
@@ -197,6 +198,9 @@ namespace PhotonBlox
 						if (IsInGroup(sp, groupsNeeded))
 							estimate -= sp.amount;
 					}
+					//nothing spawns in this group, so the spawn point closes here
+					if (estimate == left && groupsNeeded > 0)
+						break;
 					groupsNeeded++;
 				}
 				return groupsNeeded;

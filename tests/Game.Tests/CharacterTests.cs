@@ -194,6 +194,31 @@ namespace Game.Tests
 			Assert.Equal(new[] { "On Spawning 2", "On Spawned NPC 0", "On Spawned NPC 0", "On Killed NPC 1 1", "On Killed NPC 0 2", "On Killed Group 1", "On Spawn Point Cleared" }, Mark.log);
 		}
 
+		// The estimate stops at the first group where nothing more spawns: after an entry's only group, or with an amount of 0.
+		[Fact]
+		public void EstimatedGroupsStopWhereNothingMoreSpawns()
+		{
+			Reset();
+			PhotonSpawnPoint sp = null;
+			Play.Load(() => sp = new GameObject("Spawn").AddComponent<PhotonSpawnPoint>());
+			sp.spawnMethod = PhotonSpawnPoint.SpawnMethod.GroupRespawn;
+			PhotonSpawnPoint.SpawnInfo orcs = new PhotonSpawnPoint.SpawnInfo { amount = 2, max = 4 };
+			sp.spawnGroup.Add(orcs);
+			System.Func<int> estimate = () =>
+			{
+				var run = System.Threading.Tasks.Task.Run(() => sp.EstimatedGroups);
+				Assert.True(run.Wait(2000), "the estimate does not end");
+				return run.Result;
+			};
+			Assert.Equal(2, estimate());
+			orcs.group = 1;
+			orcs.groupCondition = PhotonSpawnPoint.SpawnInfo.GroupCondition.Equal;
+			Assert.Equal(2, estimate());
+			orcs.group = 0;
+			orcs.amount = 0;
+			Assert.Equal(1, estimate());
+		}
+
 		[Fact]
 		public void CrowdManagerSpawnsNpcsUnderIdsAndTheDestroyerSinksTheDead()
 		{
