@@ -837,12 +837,14 @@ namespace PhotonBlox
 						if (debug)
 							Debug.Log("**PhotonSpawnPoint: found one to spawn: " + spawnInfo.fab + " amount: " + spawnInfo.amount, this.gameObject);
 
-						spawnCount += spawnInfo.amount;
-						totalCount += spawnInfo.amount;
-						groupSpawnCount += spawnInfo.amount;
+						//as UpdateSpawning, no more than the max allows
+						int amount = spawnInfo.max > 0 ? Mathf.Min(spawnInfo.amount, spawnInfo.max - spawnInfo.spawnCount) : spawnInfo.amount;
+						spawnCount += amount;
+						totalCount += amount;
+						groupSpawnCount += amount;
 
 						if (spawnInfo.spawnType == SpawnInfo.SpawnType.Normal)
-							totalNormalNpcs += spawnInfo.amount;
+							totalNormalNpcs += amount;
 
 						spawning.Add(spawnInfo);
 

@@ -194,6 +194,24 @@ namespace Game.Tests
 			Assert.Equal(new[] { "On Spawning 2", "On Spawned NPC 0", "On Spawned NPC 0", "On Killed NPC 1 1", "On Killed NPC 0 2", "On Killed Group 1", "On Spawn Point Cleared" }, Mark.log);
 		}
 
+		// A group that the max cuts short counts only the NPCs it spawns, so killing them brings the next group.
+		[Fact]
+		public void AGroupCutShortByTheMaxEndsWithItsLastKill()
+		{
+			Text progress, streak;
+			PhotonSpawnPoint sp = SpawnScene(false, out progress, out streak);
+			sp.spawnGroup[0].max = 3;
+			GameObject hero = JoinWithHero();
+			Engine.Run(1.6f);
+			Kill(PhotonNPC.list[0], hero);
+			Kill(PhotonNPC.list[1], hero);
+			Engine.Run(1.6f);
+			Assert.Equal((2, 1), (sp.Group, sp.SpawnCount));
+			Kill(PhotonNPC.list[2], hero);
+			Engine.Step();
+			Assert.Equal(PhotonSpawnPoint.State.Closed, sp.state);
+		}
+
 		// The estimate stops at the first group where nothing more spawns: after an entry's only group, or with an amount of 0.
 		[Fact]
 		public void EstimatedGroupsStopWhereNothingMoreSpawns()
