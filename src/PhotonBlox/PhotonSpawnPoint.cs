@@ -363,7 +363,7 @@ namespace PhotonBlox
 				if (sub.Length == 2)
 				{
 					int idx = int.Parse(sub[0]);
-					spawnGroup[idx] = JsonUtility.FromJson<SpawnInfo>(sub[1]);
+					spawnGroup[idx].Copy(JsonUtility.FromJson<SpawnInfo>(sub[1]));
 				}
 			}
 		}

@@ -194,6 +194,21 @@ namespace Game.Tests
 			Assert.Equal(new[] { "On Spawning 2", "On Spawned NPC 0", "On Spawned NPC 0", "On Killed NPC 1 1", "On Killed NPC 0 2", "On Killed Group 1", "On Spawn Point Cleared" }, Mark.log);
 		}
 
+		// Saved spawn data loaded in a later session keeps the point's prefabs, so it spawns on.
+		[Fact]
+		public void SpawnDataSavedInOneSessionLoadsIntoTheNext()
+		{
+			Text progress, streak;
+			SpawnScene(false, out progress, out streak).Save("spawn");
+			string saved = GameGlobal.GetStringKey("spawn", "");
+			PhotonSpawnPoint sp = SpawnScene(false, out progress, out streak);
+			GameGlobal.SetStringKey("spawn", saved);
+			sp.Load("spawn");
+			JoinWithHero();
+			Engine.Run(1.6f);
+			Assert.Equal(2, PhotonNPC.list.Count);
+		}
+
 		// A group that the max cuts short counts only the NPCs it spawns, so killing them brings the next group.
 		[Fact]
 		public void AGroupCutShortByTheMaxEndsWithItsLastKill()
