@@ -734,6 +734,8 @@ namespace PhotonBlox
 
 					if (PhotonNetwork.isMasterClient)
 						photonView.RPC(ON_SPAWNED_GROUP, PhotonTargets.Others, groupCount, spawnCount, spawningGroup, groupSpawnCount);
+
+					groupCount++;
 				}
 				else if (spawnMethod == SpawnMethod.GroupRespawn)
 				{
@@ -828,7 +830,7 @@ namespace PhotonBlox
 					spawn = spawnInfo.wantsToSpawn && IsInGroup(spawnInfo, groupCount); //is in this group?
 
 				else if (spawnMethod == SpawnMethod.GroupContinues)
-					spawn = true;
+					spawn = IsInGroup(spawnInfo, groupCount); //is in this group?
 
 				if (spawn)
 					if ((spawnInfo.spawnCount < spawnInfo.max && spawnInfo.max > 0 && spawnInfo.fab != null) ||

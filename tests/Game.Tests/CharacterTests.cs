@@ -194,6 +194,21 @@ namespace Game.Tests
 			Assert.Equal(new[] { "On Spawning 2", "On Spawned NPC 0", "On Spawned NPC 0", "On Killed NPC 1 1", "On Killed NPC 0 2", "On Killed Group 1", "On Spawn Point Cleared" }, Mark.log);
 		}
 
+		// Continuous groups follow one another: each spawns the entries of its number, a level higher than the last.
+		[Fact]
+		public void ContinuousGroupsSpawnTheirOwnEntriesEachALevelHigher()
+		{
+			Text progress, streak;
+			PhotonSpawnPoint sp = SpawnScene(false, out progress, out streak);
+			sp.spawnMethod = PhotonSpawnPoint.SpawnMethod.GroupContinues;
+			sp.spawnGroup[0].amount = 1;
+			sp.spawnGroup.Add(new PhotonSpawnPoint.SpawnInfo { fab = sp.spawnGroup[0].fab, group = 2, groupCondition = PhotonSpawnPoint.SpawnInfo.GroupCondition.Equal });
+			JoinWithHero();
+			Engine.Run(4f);
+			Assert.Equal(new[] { 2, 3, 3 }, PhotonNPC.list.ConvertAll(n => n.actor.startLevel));
+			Assert.Equal(PhotonSpawnPoint.State.Closed, sp.state);
+		}
+
 		// Saved spawn data loaded in a later session keeps the point's prefabs, so it spawns on.
 		[Fact]
 		public void SpawnDataSavedInOneSessionLoadsIntoTheNext()
