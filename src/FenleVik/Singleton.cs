@@ -23,8 +23,7 @@ namespace FenleVik
         {
             get
             {
-                // After any instance is destroyed or the application quits, Instance returns null
-                // and does not build a new object.
+                // After the application quits, Instance returns null and does not build a new object.
                 if (applicationIsQuitting)
                 {
                     return null;
@@ -112,9 +111,6 @@ namespace FenleVik
         protected virtual void OnDestroy()
         {
             mInst = null;
-            // Because this flag is static and never cleared, destroying any instance, for example
-            // on a scene load, blocks Instance from then on.
-            applicationIsQuitting = true;
         }
 
         protected virtual void OnApplicationQuit()

@@ -290,6 +290,18 @@ namespace Game.Tests
 			Assert.Null(PhotonObject.FindById(id));
 		}
 
+		// A newer crowd manager replaces the one in use, and Instance finds it.
+		[Fact]
+		public void ANewerCrowdManagerReplacesTheOneInUse()
+		{
+			Reset();
+			Play.Load(() => new GameObject("Crowd").AddComponent<PhotonCrowdManager>());
+			GameObject old = PhotonCrowdManager.Instance.gameObject;
+			PhotonCrowdManager newer = new GameObject("Crowd").AddComponent<PhotonCrowdManager>();
+			Assert.True(old == null);
+			Assert.Same(newer, PhotonCrowdManager.Instance);
+		}
+
 		[Fact]
 		public void ForceSpawnStartsAnIdlePointAndKillAllKillsOnlyThatPointsNpcs()
 		{
