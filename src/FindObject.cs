@@ -9,7 +9,7 @@ using plyBloxKit;
 public class FindObject : UnityObject_Value
 {
 	/// <summary>
-	/// Run always calls go, so an empty field reaches RunAndGetString on null.
+	/// An empty field gives the object that owns the blox.
 	/// </summary>
 	[plyBlockField("nama", ShowName = false, ShowValue = true,
 		DefaultObject = typeof(String_Value), EmptyValueName = "-self-",
@@ -18,7 +18,7 @@ public class FindObject : UnityObject_Value
 	public override BlockReturn Run(BlockReturn param){ 
 		// GameObject.Find matches by name and only returns active objects; if none match, value
 		// becomes null and the block still returns normally.
-		value = GameObject.Find(go.RunAndGetString());
+		value = go == null ? owningBlox.gameObject : GameObject.Find(go.RunAndGetString());
         return param;
     }
 }

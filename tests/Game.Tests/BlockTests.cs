@@ -61,11 +61,13 @@ namespace Game.Tests
 			var signed = new AngleSigned_Block { v1 = V(Vector3.forward), v2 = V(Vector3.right) };
 			var full = new Angle360_Block { v1 = V(Vector3.forward), v2 = V(new Vector3(-1, 0, 0)) };
 			var find = new FindObject { go = S("Target") };
-			Fire(parse, html, curve, signed, full, find);
+			var self = new FindObject();
+			plyBlox fired = Fire(parse, html, curve, signed, full, find, self);
 			Assert.Equal((Color.red, "00FF00", 3f), (parse.value, html.value, curve.value));
 			Assert.Equal(90f, signed.value, 3);
 			Assert.Equal(270f, full.value, 3);
 			Assert.Equal("Target", ((GameObject)find.value).name);
+			Assert.Same(fired.gameObject, self.value);
 			var param2 = new Mark { var = "param2" };
 			plyBlox b = Blox(Ev("Hit", param2));
 			BloxCustomEventTrigger trigger = b.gameObject.AddComponent<BloxCustomEventTrigger>();
