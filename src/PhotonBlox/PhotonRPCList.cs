@@ -50,6 +50,11 @@ namespace PhotonBlox
         public override BlockReturn Run(BlockReturn param)
         {
             PhotonView view = (this.view == null) ? PhotonView.Get(owningBlox) : PhotonView.Get(this.view.RunAndGetGameObject());
+            if (view == null)
+            {
+                Log(LogType.Error, "Could not found any PhotonView on " + owningBlox);
+                return BlockReturn.Error;
+            }
 
             string rpcName = (method == null) ? null : method.RunAndGetString();
 

@@ -92,7 +92,7 @@ namespace Game.Tests
 				new PhotonGetHashtable { name = S("h") }, new PhotonSetPlayerProperty { prop = S("") }, new PhotonAddPlayerProperty { propValue = I(1) },
 				new PhotonSetRoomProperty(), new PhotonAddRoomProperty { propValue = I(1) }, new PhotonGetPlayerProperty { key = S("") },
 				new PhotonGetRoomProperty { key = S("none") }, new PhotonHasPlayerProperty(), new PhotonRoomHasProperty(), new PhotonRPC { method = S("") },
-				new PhotonRPCBlox(), new PhotonGetTagObject(), new PhotonGetTagObjectById { id = I(7) }, new PhotonGetTagObjectFromPlayer()
+				new PhotonRPCBlox(), new PhotonRPCList { view = G(new GameObject("No view")), method = S("Ping") }, new PhotonGetTagObject(), new PhotonGetTagObjectById { id = I(7) }, new PhotonGetTagObjectFromPlayer()
 			};
 			foreach (plyBlock block in blocks)
 			{
