@@ -953,7 +953,7 @@ namespace PhotonBlox {
                 c.navi.FaceDirection(remoteRotation, c.TurnSpeed());
             } else {
                 Debug.Log("ETESTS");
-                transform.GetComponent<PlayerTopDownController2>().RequestMoveTo(remotePosition, true);
+                controller.RequestMoveTo(remotePosition, true);
             }
             #endregion
         }

@@ -165,6 +165,20 @@ namespace Game.Tests
 
 		static void Kill(PhotonNPC npc, GameObject by) { npc.actor.actorClass.HP.SetConsumableValue(0, by); }
 
+		// Another player's character without a nav agent walks to the positions its owner sends.
+		[Fact]
+		public void ARemoteCharacterWithoutANavAgentWalksToTheSentPosition()
+		{
+			Reset();
+			Play.Load(() => Prefab<PlayerBaseController, PhotonCharacter>("Hero"));
+			GameObject hero = JoinWithHero();
+			PhotonCharacter remote = hero.GetComponent<PhotonCharacter>();
+			foreach (Vector3 at in new[] { Vector3.zero, new Vector3(2, 0, 0) })
+				remote.OnPhotonSerializeView(new PhotonStream(false, new object[] { at, Vector3.zero }), new PhotonMessageInfo());
+			Engine.Run(1);
+			Assert.Equal(new Vector3(2, 0, 0), hero.transform.position);
+		}
+
 		[Fact]
 		public void SpawnPointSpawnsAGroupCountsItsKillsAndClosesWhenSpent()
 		{
