@@ -119,11 +119,17 @@ namespace FenleVik
                 Debug.LogError("Could not found Dictionary.");
                 return BlockReturn.Error;
             } 
+
+            if (key == null)
+            {
+                Debug.LogError("Key for Dictionary is undefined.");
+                return BlockReturn.Error;
+            }
             
             object val = value == null ? null : value.RunAndGetValue();
 
-            // Add throws for a duplicate key or a null key; Remove the key first to overwrite.
-            dict.Add(key, val);
+            // A key already in the Dictionary takes the new value.
+            dict[key] = val;
            
             return BlockReturn.OK;
         }

@@ -60,8 +60,8 @@ namespace FenleVik
 
             string key = this.key == null ? null : this.key.RunAndGetString();
 
-            // A null key makes ContainsKey throw.
-            value = dict.ContainsKey(key);
+            // A null key is never in the Dictionary.
+            value = key != null && dict.ContainsKey(key);
 
             return param;
         }

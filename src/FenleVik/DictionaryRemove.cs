@@ -72,8 +72,8 @@ namespace FenleVik
 
             string key = this.key == null ? null : this.key.RunAndGetString(); 
 
-            // A missing key is reported as an error rather than ignored; a null key throws.
-            if (dict.ContainsKey(key))
+            // A missing or null key is reported as an error rather than ignored.
+            if (key != null && dict.ContainsKey(key))
             {
                 dict.Remove(key);
             }

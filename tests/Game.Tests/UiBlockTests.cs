@@ -167,12 +167,20 @@ namespace Game.Tests
 					new FenleVik.DictionaryRemove { name = S("d"), key = S("map") }, new FenleVik.DictionaryAdd { name = S("d"), key = S("hasMap"), value = new FenleVik.DictionaryContains { name = S("d"), key = S("map") } },
 					new FenleVik.DictionaryAdd { name = S("d"), key = S("count"), value = new FenleVik.DictionaryCount { name = S("d") } }, new FenleVik.AnalyticsCustomEvent { eventName = S("match"), dictionary = S("d") },
 					new FenleVik.DictionaryRemove { name = S("d"), key = S("map") }, M()),
-				Ev("Keep", new FenleVik.DictionaryCreate { name = S("L"), type = FenleVik.DictionaryCreate.Type.Local }, new FenleVik.DictionaryAdd { name = S("L"), key = S("k"), value = S("v"), type = FenleVik.DictionaryAdd.Type.Local })));
+				Ev("Keep", new FenleVik.DictionaryCreate { name = S("L"), type = FenleVik.DictionaryCreate.Type.Local }, new FenleVik.DictionaryAdd { name = S("L"), key = S("k"), value = S("v"), type = FenleVik.DictionaryAdd.Type.Local }),
+				Ev("Again", new FenleVik.DictionaryAdd { name = S("L"), key = S("k"), value = S("w"), type = FenleVik.DictionaryAdd.Type.Local },
+					new FenleVik.DictionaryAdd { name = S("L"), key = S("has"), value = new FenleVik.DictionaryContains { name = S("L") }, type = FenleVik.DictionaryAdd.Type.Local }, new FenleVik.DictionaryRemove { name = S("L") }, M()),
+				Ev("No key", new FenleVik.DictionaryAdd { name = S("L"), value = S("x"), type = FenleVik.DictionaryAdd.Type.Local }, M())));
 			Assert.Contains("Analytics.CustomEvent match {kills=3, hasMap=False, count=2}", Logged(() => bx.TriggerEvent("Match")));
 			// Removing a key that is not there is an error that ends the event.
 			Assert.Empty(Mark.log);
 			bx.TriggerEvent("Keep");
 			Assert.Equal("v", ((Dictionary<string, object>)bx.GetLocalVarValue("L"))["k"]);
+			// The same key again takes the new value; no key is in the dictionary, and removing or adding without one is an error.
+			bx.TriggerEvent("Again");
+			bx.TriggerEvent("No key");
+			Assert.Equal(new Dictionary<string, object> { { "k", "w" }, { "has", false } }, (Dictionary<string, object>)bx.GetLocalVarValue("L"));
+			Assert.Empty(Mark.log);
 		}
 
 		[Fact]
