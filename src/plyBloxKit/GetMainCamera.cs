@@ -22,8 +22,7 @@ public class GetMainCamera : UnityObject_Value
 	
 	public override BlockReturn Run(BlockReturn param)
 	{
-		// cacheTarget is never read, so the first main camera found is kept until that object is
-		// destroyed, and only then is Camera.main searched again.
+		// Without cacheTarget, Camera.main is searched again on every run.
 		if (c == null)
 		{
 			// Camera.main returns the first enabled camera tagged MainCamera, or null if there is
@@ -37,6 +36,7 @@ public class GetMainCamera : UnityObject_Value
 		}
 
 		value = c;
+		if (!cacheTarget) c = null;
 		return BlockReturn.OK;
 	}
 }

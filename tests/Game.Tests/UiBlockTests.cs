@@ -205,8 +205,12 @@ namespace Game.Tests
 			Assert.Equal(3, Use(bx, new CustomBlox.LoadedLevel()).RunAndGetInt());
 			plyBloxKit.GetMainCamera cam = Use(bx, new plyBloxKit.GetMainCamera());
 			Assert.Equal(BlockReturn.Error, cam.Run(BlockReturn.OK));
-			new GameObject("Cam") { tag = "MainCamera" }.AddComponent<Camera>();
+			Camera first = new GameObject("Cam") { tag = "MainCamera" }.AddComponent<Camera>();
 			Assert.Same(Camera.main, cam.RunAndGetValue());
+			// Not cached, the block follows the main camera when another takes over.
+			first.enabled = false;
+			Camera second = new GameObject("Cam2") { tag = "MainCamera" }.AddComponent<Camera>();
+			Assert.Same(second, cam.RunAndGetValue());
 			Assert.True(Use(bx, new CustomBlox.ApplicationIsPlaying()).RunAndGetBool());
 			Assert.Equal("2 of 5", Use(bx, new CustomBlox.StringFormat { format = S("{0} of {1}"), value1 = I(2), value2 = I(5) }).RunAndGetString());
 			FenleVik.IsMobile mobile = Use(bx, new FenleVik.IsMobile());
